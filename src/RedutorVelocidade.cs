@@ -1,0 +1,65 @@
+/*
+ * A temporary slow-down added as a component. On Start it scales the CaminhoSeguidor speed and
+ * every animation state's speed to percentual percent of their current values, saving the
+ * originals. Update counts elapsed time. Once the rounded seconds reach tempoDuracao, it puts the
+ * saved speeds back and removes only this component.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class RedutorVelocidade : MonoBehaviour
+{
+	/// <summary>
+	/// This is the share of speed kept, not the share removed. For example, 30 turns a speed of 5
+	/// into 1.5.
+	/// </summary>
+	public int percentual = 30;
+	public int tempoDuracao = 1;
+	private float timerDuracao;
+	private int segundosDuracao;
+	private float velocidadeOriginalCaminhoSeguidor;
+	/// <summary>
+	/// Original speeds are saved in enumeration order, and Update restores them by index in that
+	/// same order.
+	/// </summary>
+	private List<float> animacoes = new List<float>();
+	private void Start()
+	{
+		this.velocidadeOriginalCaminhoSeguidor = base.gameObject.GetComponent<CaminhoSeguidor>().velocidade;
+		base.gameObject.GetComponent<CaminhoSeguidor>().velocidade = this.CalcularReducao(this.velocidadeOriginalCaminhoSeguidor);
+		foreach (AnimationState animationState in base.gameObject.GetComponentInChildren<Animation>())
+		{
+			this.animacoes.Add(animationState.speed);
+			animationState.speed = this.CalcularReducao(animationState.speed);
+		}
+	}
+
+	private void Update()
+	{
+		this.timerDuracao += Time.deltaTime;
+		// The time is rounded, so with tempoDuracao 1 a timer of 0.6 s already rounds to 1 and
+		// ends the effect.
+		this.segundosDuracao = Mathf.RoundToInt(this.timerDuracao % 60f);
+		if (this.segundosDuracao >= this.tempoDuracao)
+		{
+			base.gameObject.GetComponent<CaminhoSeguidor>().velocidade = this.velocidadeOriginalCaminhoSeguidor;
+			int num = 0;
+			foreach (AnimationState animationState in base.gameObject.GetComponentInChildren<Animation>())
+			{
+				animationState.speed = this.animacoes[num];
+				num++;
+			}
+			// Destroys this component only; the slowed object stays.
+			UnityEngine.Object.Destroy(this);
+		}
+	}
+
+	private float CalcularReducao(float atualf)
+	{
+		double num = (double)atualf;
+		double num2 = (double)this.percentual;
+		double num3 = num * num2 / 100.0;
+		return (float)num3;
+	}
+}
