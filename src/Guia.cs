@@ -107,7 +107,7 @@ public class Guia : MonoBehaviour
         #region comtorreEscolhida
         Tiro tTiro = new Tiro();
         tTiro.torreNivel = 1;
-        if (torreEscolhida != Torre.TorreTipo.nenhum)
+        if (torreEscolhida != Torre.TorreTipo._invalido)
         {
             switch (torreEscolhida)
             {

@@ -88,7 +88,7 @@ public class Meteoro : MonoBehaviour
             {
                 float distancia = Vector3.Distance(g.transform.position, transform.position);
                 // Only enemies whose localizacao is terreno are hit, so others nearby are skipped.
-                if (distancia <= 1.5f && g.GetComponent<Inimigo>().localizacao == Torre.Localizacao.terreno)
+                if (distancia <= 1.5f && g.GetComponent<Inimigo>().localizacao == Inimigo.InimigoLocalizacao.Terra)
                 {
                     // Bands: up to 0.5 gives full damage, 0.6 to 1 gives half, and anything else
                     // up to 1.5 gives a quarter; integer division turns 25 into 12 and 6.
@@ -112,7 +112,7 @@ public class Meteoro : MonoBehaviour
             foreach (GameObject g in GameObject.FindGameObjectsWithTag("Chefao"))
             {
                 float distancia = Vector3.Distance(g.transform.position, transform.position);
-                if (distancia <= 1.5f && g.GetComponent<Chefao>().localizacao == Torre.Localizacao.terreno)
+                if (distancia <= 1.5f && g.GetComponent<Chefao>().localizacao == Inimigo.InimigoLocalizacao.Terra)
                 {
                     if (distancia <= 0.5f)
                     {

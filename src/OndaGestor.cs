@@ -130,7 +130,7 @@ public class OndaGestor : MonoBehaviour
 					Debug.Log( "Nao existe mais ondas, vamos ativar o chefao !" );
 					
 					// Caso o chefao nao nasca quando os inimigos morrem, nao esperar eles morrerem !
-					if( chefao.GetComponent<Chefao>().nascimento == Chefao.Nascimento.Vivo )
+					if( chefao.GetComponent<Chefao>().nascimento == Chefao.ChefaoNascimento.EsperarTempo )
 					{
 						chefaoAtivado = true;
 						StartCoroutine( ativarChefao() );
@@ -316,7 +316,7 @@ public class OndaGestor : MonoBehaviour
 		insInimigo.GetComponent<CaminhoSeguidor>().caminho = caminhoEscolhido;
 		insInimigo.GetComponent<CaminhoSeguidor>().enabled = true;
 		
-		insInimigo.GetComponent<BarraEnergia>().energia += insInimigo.GetComponent<BarraEnergia>().energia * (ondaAtual.GetComponent<Onda>().energiaAdicional / 100f);
+		insInimigo.GetComponent<BarraEnergia>().energia += (int)(insInimigo.GetComponent<BarraEnergia>().energia * (ondaAtual.GetComponent<Onda>().energiaAdicional / 100f));
 		
 		// Verificar se alguma coisa tem na onda para ser dada para um inimigo
 		if( indiceTemItems() )

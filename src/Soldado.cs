@@ -215,9 +215,9 @@ public class Soldado : MonoBehaviour {
 	void OnTriggerEnter  ( Collider collision ) {
 		if ( alvo == null && collision.CompareTag("Inimigo") ) {
 			// caso o soldado tenha parado na sua guarada, deve voltar a andar
-			if ( collision.gameObject.GetComponent<Inimigo>().estado == Inimigo.InimigoEstado.Movendo
+			if ( collision.gameObject.GetComponent<Inimigo>().estado == Inimigo.InimigoEstado.Andando
 			    && collision.gameObject.GetComponent<Inimigo>().soldado == null
-			    && collision.gameObject.GetComponent<Inimigo>().localizacao == Inimigo.PersonagemLocalizacao.Natural ) {
+			    && collision.gameObject.GetComponent<Inimigo>().localizacao == Inimigo.InimigoLocalizacao.Terra ) {
 				
 					// desativa o caminho do soldado para ele parar na hora de olhar para o inimigo
 					collision.gameObject.GetComponent<CaminhoSeguidor>().enabled = false;

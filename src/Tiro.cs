@@ -408,7 +408,7 @@ public class Tiro : MonoBehaviour {
 	
 	//aplica os ataques especiais apenas nos inimigos normais
 	private void aplicarAtaqueEspecialInimigo(GameObject g){
-		if (!ETiroEspecial || torreEspecial==Torre.TorreEspecial.nenhum) {
+		if (!ETiroEspecial || torreEspecial==Torre.TorreEspecial._invalido) {
 			return;
 		}
 		GameObject p=null;
@@ -516,7 +516,7 @@ public class Tiro : MonoBehaviour {
 	private void aplicarDanoTiroCanhaoInimigos(){
 		foreach(GameObject i in GameObject.FindGameObjectsWithTag("Inimigo")){
 			float d=Vector3.Distance(i.transform.position,transform.position);
-			if (d <= 1.5f && i.GetComponent<Inimigo>().localizacao==Inimigo.InimigoLocalizacao.Chao) {
+			if (d <= 1.5f && i.GetComponent<Inimigo>().localizacao==Inimigo.InimigoLocalizacao.Terra) {
 				if (d <= 0.5f) {
 					i.GetComponent<Inimigo>().Dano(i.GetComponent<Inimigo>().DanoCorrigido(Torre.TorreTipo.canhao,DanoDoTiro()));
 				}else if(d>=0.6 && d<=1.0f){
