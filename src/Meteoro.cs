@@ -87,7 +87,7 @@ public class Meteoro : MonoBehaviour
             foreach (GameObject g in GameObject.FindGameObjectsWithTag("Inimigo"))
             {
                 float distancia = Vector3.Distance(g.transform.position, transform.position);
-                // Only enemies whose localizacao is terreno are hit, so others nearby are skipped.
+                // Only enemies whose localizacao is Terra are hit, so others nearby are skipped.
                 if (distancia <= 1.5f && g.GetComponent<Inimigo>().localizacao == Inimigo.InimigoLocalizacao.Terra)
                 {
                     // Bands: up to 0.5 gives full damage, 0.6 to 1 gives half, and anything else
