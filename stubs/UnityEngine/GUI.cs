@@ -81,14 +81,15 @@ namespace UnityEngine
         }
         internal static void BeginScript(int scriptDepth)
         {
-            offsets.Clear(); off = Vector2.zero; inModal = false; depth = scriptDepth;
+            offsets.Clear(); off = Vector2.zero; inModal = false; depth = scriptDepth; color = Color.white;
         }
         internal static void EndFrame() { last = cur; modalLast = modalThis; }
 
         static Rect Record(string kind, string text, Rect r)
         {
             var s = new Rect(r.x + off.x, r.y + off.y, r.width, r.height);
-            cur.Add(new GuiRecord { Kind = kind, Text = text ?? "", Rect = s });
+            if (color.a > 0) // a fully transparent control shows nothing
+                cur.Add(new GuiRecord { Kind = kind, Text = text ?? "", Rect = s });
             return s;
         }
         static string Name(Texture t) => Object.IsNull(t) ? "" : t.name;

@@ -32,11 +32,12 @@ namespace UnityEngine
         public static GameObject Prefab(GameObject go) { Engine.MarkAsset(go); return go; }
         public static List<GuiRecord> Gui => GUI.last;
 
+        // The mouse moves there first (one frame), as a hand does, then presses and releases.
         public static void Click(Vector2 guiPoint)
         {
             Input.mouse = new Vector3(guiPoint.x, Screen.height - guiPoint.y, 0);
-            Input.nextButton = true; Engine.Frame();
-            Input.nextButton = false; Engine.Frame();
+            Engine.Frame();
+            Press(1);
         }
         public static void Hover(GameObject go)
         {
@@ -46,7 +47,13 @@ namespace UnityEngine
         public static void Pick(GameObject go)
         {
             Hover(go);
-            Input.nextButton = true; Engine.Frame();
+            Press(3);
+        }
+        // The button is held for the given frames (a click on an object lasts about 0.1 s), then released.
+        static void Press(int frames)
+        {
+            Input.nextButton = true;
+            for (int i = 0; i < frames; i++) Engine.Frame();
             Input.nextButton = false; Engine.Frame();
         }
         public static void Key(KeyCode key)
