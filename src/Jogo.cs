@@ -282,15 +282,15 @@ public class Jogo : MonoBehaviour {
 	
 	public void janelaRetorno(JanelaModal.JanelaDialogoRetorno x){
 		if(esperandoHome){
+			esperandoHome = false;
 			if(x == JanelaModal.JanelaDialogoRetorno.botao1){
-				esperandoHome = false;
 				Application.LoadLevel(botaoJogoHomeNomeMapa);
 			}
 		}
 		Debug.Log("janelaRetorno: esperandoGameOver="+esperandoGameOver+",esperandoHome="+esperandoHome+",esperandoResetar="+esperandoResetar+",x="+x);
 		if(esperandoResetar){
+			esperandoResetar = false;
 			if(x == JanelaModal.JanelaDialogoRetorno.botao1){
-				esperandoResetar = false;
 				
 				GameObject.FindGameObjectWithTag("Jogo").GetComponent<Jogo>().telaAtual = Jogo.JogoTelaAtual.partida;
 				GameObject.FindGameObjectWithTag("Jogo").GetComponent<Jogo>().ShowLoading();
