@@ -20,7 +20,7 @@ public static partial class Cenas
 			// Os passos do Tutorial: arvore selecionada, primeira torre, tres torres, primeira moeda
 			Arte.Com<Tutorial>(mundo).items = new[] {
 				Mensagem("Welcome, little witch! Pick a tree and the witch will fly to it"),
-				Mensagem("Now pick the tree again while she is over it to open its menu, and buy an arrow tower"),
+				Mensagem("The witch is over the tree and it glows: click it again to open its menu and buy an arrow tower"),
 				Mensagem("The enemies are coming down the path! Build two more towers to hold them back"),
 				Mensagem("Great defence! Defeated enemies drop coins and potions, so keep the witch near the fight"),
 				Mensagem("A coin! Fly the witch close to it to collect it, and spend potions on the meteor and ice storm buttons"),
@@ -112,7 +112,9 @@ public static partial class Cenas
 		chao.AddComponent<MeshRenderer>();
 		Caixa(chao, new Vector3(0, -0.5f, 0), new Vector3(80, 1, 60), false);
 		Arte.Com<Seletor>(chao);
-		Camera();
+		// A camera segue a Bruxinha de 15 unidades ao norte: o que ela sobrevoa fica na parte de
+		// baixo da tela, e o menu da arvore se abre acima dela
+		Camera().transform.position = new Vector3(0, 20, 15);
 		Arte.Objeto("Seletor", "Seletor", mundo.transform.position);
 
 		GameObject castelo = Arte.Objeto("Base", "Base", posicaoBase + new Vector3(0, 0.5f, 0));
