@@ -34,6 +34,14 @@ public sealed class Jogada : IDisposable
 		return saida.ToString().Substring(inicio);
 	}
 
+	// Roda meio segundo por vez ate a condicao valer ou o tempo acabar.
+	public bool Esperar(Func<bool> condicao, float segundos)
+	{
+		for (float t = 0; t < segundos && !condicao(); t += 0.5f)
+			Rodar("wait 0.5");
+		return condicao();
+	}
+
 	public string Tela()
 	{
 		return Rodar("screen");
