@@ -416,7 +416,7 @@ public class OndaGestor : MonoBehaviour
 		Time.timeScale = 1f;
 		
 		// Liberar o proximo mundo
-		if( indice < GameObject.FindGameObjectWithTag( "Jogo" ).GetComponent<MundoGestor>().mundos.Length )
+		if( indice + 1 < GameObject.FindGameObjectWithTag( "Jogo" ).GetComponent<MundoGestor>().mundos.Length )
 		{
 			indice++;
 			string nomeMapaProximo = "mundo" + indice;

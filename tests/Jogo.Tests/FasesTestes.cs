@@ -128,4 +128,23 @@ public class FasesTestes
 			Assert.Equal("mapa", Application.loadedLevelName);
 		}
 	}
+
+	[Fact]
+	public void VencerOUltimoMundoMostraOPlacar()
+	{
+		using (Jogada j = new Jogada())
+		{
+			j.Rodar("wait 1", "click menuJogar", "wait 1");
+			Mundo(2).liberado = true;
+			j.Rodar("wait 0.1", "click marcador#2", "wait 2", "click botaoFechar", "wait 0.5", "click Start");
+			Assert.Equal("mundo2", Application.loadedLevelName);
+			Assert.True(j.Esperar(() =>
+			{
+				foreach (GameObject g in GameObject.FindGameObjectsWithTag("Inimigo"))
+					g.GetComponent<Inimigo>().Dano(100000);
+				return j.Desenhou("DrawTexture", "placarFundo");
+			}, 120));
+			Assert.True(Mundo(2).Jogado);
+		}
+	}
 }
