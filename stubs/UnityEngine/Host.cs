@@ -358,7 +358,7 @@ namespace UnityEngine
             GameObject root = CloneTree(src, null, map, pairs);
             foreach (var p in pairs) Serial.CopyComponent(p.Key, p.Value, map);
             root.nameField = src.nameField + "(Clone)";
-            if (src.asset) root.activeField = true;
+            // As in Unity, a prefab saved inactive gives an inactive clone (CloneTree copied the flag)
             root.tr.localScale = src.tr.localScale;
             root.tr.position = placed ? pos : src.tr.position;
             root.tr.rotation = placed ? rot : src.tr.rotation;
@@ -411,11 +411,8 @@ namespace UnityEngine
             foreach (var g in Live()) foreach (var c in g.comps) if (c is MonoBehaviour mb && !mb.destroyed) l.Add(mb);
             return l;
         }
-        internal static void Frame()
+        static void StartPending()
         {
-            frame++;
-            deltaTime = timeScale / 30f; time += deltaTime; realTime += 1 / 30f;
-            Input.Step();
             foreach (var mb in Behaviours())
             {
                 if (!Runs(mb) || mb.started) continue;
@@ -423,10 +420,20 @@ namespace UnityEngine
                 var m = FindMethod(mb.GetType(), "Start", 0);
                 if (m != null && Invoke(mb, m, "Start", null) is IEnumerator e) StartCoroutine(mb, e, "Start");
             }
+        }
+        internal static void Frame()
+        {
+            frame++;
+            deltaTime = timeScale / 30f; time += deltaTime; realTime += 1 / 30f;
+            Input.Step();
+            StartPending();
             foreach (var mb in Behaviours()) if (mb.started && Runs(mb)) Call(mb, "Update");
             TickCoroutines();
             TickInvokes();
             foreach (var mb in Behaviours()) if (mb.started && Runs(mb)) Call(mb, "LateUpdate");
+            // Unity steps physics at the start of the next frame, after the Start of the objects made
+            // during this one: a shot made and fired in an Update has ignored its neighbours by then
+            StartPending();
             Physics.Step();
             Physics.MouseStep();
             GUI.BeginFrame();
