@@ -13,9 +13,14 @@ public static partial class Cenas
 	{
 		Host.RegisterScene("mundo0", () =>
 		{
-			GameObject mundo = Fase(MundoAtual.HorarioTipo.Manha, "", 2, V(8, 0), V(-4, 3), V(0, 3), V(4, 3), V(-2, -3), V(2, -3));
+			// A arvore2, a que o tutorial sugere, fica junto a curva do caminho, ao alcance do arco
+			GameObject mundo = Fase(MundoAtual.HorarioTipo.Manha, "", 2, V(8, 0), V(-4, 3), V(-1, 1.2f), V(4, 3), V(-2, -3), V(2, -3));
 			GameObject caminho = NovoCaminho("caminho1", V(-8, 0), V(0, -1), V(8, 0));
-			NovaOnda(0, Inimigo.InimigoTipo.Lobinha, 3, caminho).items = new[] { new Estruturas.InimigoItems { pocao = true } };
+			// Os primeiros lobos vem com um quarto da energia, para que a torre de nivel 1 do tutorial
+			// os derrube e se vejam as moedas e a pocao
+			Onda primeira = NovaOnda(0, Inimigo.InimigoTipo.Lobinha, 3, caminho);
+			primeira.items = new[] { new Estruturas.InimigoItems { pocao = true } };
+			primeira.energiaAdicional = -75;
 			NovaOnda(1, Inimigo.InimigoTipo.Aranha, 3, caminho);
 			// Os passos do Tutorial: arvore selecionada, primeira torre, tres torres, primeira moeda
 			Arte.Com<Tutorial>(mundo).items = new[] {
@@ -45,8 +50,10 @@ public static partial class Cenas
 		});
 		Host.RegisterScene("mundo2", () =>
 		{
+			// As arvores ficam a 1,5 do caminho, ao alcance de todas as torres; a 2 e a 4 ficam ao sul
+			// dele, onde a guarda dos soldados da espada cai sobre o caminho
 			Fase(MundoAtual.HorarioTipo.Noite, "The reapers march tonight: do not let them reach the castle!", 4, V(8, 0),
-				V(-6, 2), V(-2, -3), V(2, 5), V(4, -3), V(6, 3));
+				V(-7.8f, -0.9f), V(-3.2f, -1.7f), V(2.4f, 3), V(3.6f, -0.5f), V(6.4f, 2));
 			GameObject caminho = NovoCaminho("caminho1", V(-10, -4), V(0, 2), V(8, 0));
 			NovaOnda(0, Inimigo.InimigoTipo.Ceifador, 6, caminho).tempoEntreInimigos = 1;
 			Onda reforco = NovaOnda(1, Inimigo.InimigoTipo.Ceifador, 5, caminho);
@@ -265,7 +272,8 @@ public static partial class Cenas
 		Arte.Com<Inimigo>(g).textoDano = Prefab(Novo("textoDano", "TextoDano"), t => { t.AddComponent<TextoDano>(); t.AddComponent<TextMesh>(); });
 		Arte.Com<CaminhoSeguidor>(g);
 		Arte.Com<BarraEnergia>(g);
-		Arte.Com<Timer>(g);
+		// O intervalo entre os golpes do inimigo num soldado (Inimigo.OnTimer)
+		Arte.Com<Timer>(g).segundos = 2;
 		g.AddComponent<AudioSource>();
 		Caixa(g, Vector3.zero, new Vector3(0.4f, 1, 0.4f), false);
 		Corpo(g);
@@ -324,7 +332,7 @@ public static partial class Cenas
 		t.soldadoItem = new Estruturas.SoldadoItems {
 			soldados = new GameObject[2],
 			emptyNascimento = new[] { Arte.Filho(g, "nascimento1", new Vector3(-0.3f, 0, 0.5f)), Arte.Filho(g, "nascimento2", new Vector3(0.3f, 0, 0.5f)) },
-			emptyGuarda = new[] { Arte.Filho(g, "guarda1", new Vector3(-0.5f, 0, 1.5f)), Arte.Filho(g, "guarda2", new Vector3(0.5f, 0, 1.5f)) },
+			emptyGuarda = new[] { Arte.Filho(g, "guarda1", new Vector3(-0.5f, 0, 2.2f)), Arte.Filho(g, "guarda2", new Vector3(0.5f, 0, 2.2f)) },
 			soldadosGuarda = new[] { Arte.Filho(g, "geladao1", new Vector3(0, 1, 0)), Arte.Filho(g, "geladao2", new Vector3(0, 1, 0)) },
 		};
 		return Prefab(g);
@@ -369,8 +377,13 @@ public static partial class Cenas
 		Esfera(g, 0.2f, false);
 		if (trajetoria == Tiro.TiroTrajetoria.ZigZag)
 			g.AddComponent<LineRenderer>();
+		// O tiro do caldeirao e guardado inativo: espera apagado na torre e o Tiro.Ativar o acende
+		// ao disparar, depois de mirado (o Morteiro so anda depois do Inicializar)
 		if (trajetoria == Tiro.TiroTrajetoria.Morteiro)
+		{
 			g.AddComponent<Morteiro>();
+			g.SetActive(false);
+		}
 		return Prefab(g);
 	}
 
