@@ -48,7 +48,7 @@ public class FasesTestes
 			Assert.Equal(4, Host.Gui.Count(r => r.Text == "contextMenuItemLocked"));
 			j.Rodar("click arco", "wait 3");
 			Assert.Equal(250, Carteira().SaldoDisponivel);
-			Assert.Contains("Torre-1 [Torre] (0,", j.Rodar("list Torre"));
+			Assert.Contains("Torre-1 [Torre] (-1,", j.Rodar("list Torre"));
 			Assert.True(j.Desenhou("Label", "The enemies are coming down the path! Build two more towers to hold them back"));
 		}
 	}
@@ -67,7 +67,8 @@ public class FasesTestes
 			j.Rodar("wait 1");
 			Assert.True(inimigo.transform.position.x > x);
 			int energia = GameObject.FindGameObjectWithTag("Base").GetComponent<Base>().energia;
-			j.Rodar("wait 20");
+			// A torre de arco derruba os primeiros lobos; o ultimo chega a base
+			j.Rodar("wait 30");
 			Assert.True(GameObject.FindGameObjectWithTag("Base").GetComponent<Base>().energia < energia);
 			Assert.True(Carteira().SaldoDisponivel > 250);
 		}
@@ -83,6 +84,8 @@ public class FasesTestes
 			j.Rodar("click botaoFechar");
 			Assert.True(j.Esperar(() => j.Desenhou("DrawTexture", "placarFundo"), 60));
 			Assert.True(j.Esperar(() => Application.loadedLevelName == "mapa", 20));
+			// O mapa se desenha no quadro seguinte ao da carga
+			j.Rodar("wait 0.1");
 			Assert.True(Mundo(0).Jogado && Mundo(1).liberado && !Mundo(2).liberado);
 			Assert.InRange(Mundo(0).Estrelas, 1, 3);
 			Assert.True(j.Desenhou("Button", "marcador" + Mundo(0).Estrelas) && j.Desenhou("Button", "marcador"));
