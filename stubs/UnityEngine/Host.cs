@@ -30,6 +30,8 @@ namespace UnityEngine
             for (int i = 0; i < n && !Engine.quit; i++) Engine.Frame();
         }
         public static GameObject Prefab(GameObject go) { Engine.MarkAsset(go); return go; }
+        /// <summary>Gives the animation a clip of that name played once for the given seconds (a model's clip).</summary>
+        public static void Clip(Animation a, string name, float seconds) => a[name].length = seconds;
         public static List<GuiRecord> Gui => GUI.last;
 
         // The mouse moves there first (one frame), as a hand does, then presses and releases.

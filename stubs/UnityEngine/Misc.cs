@@ -211,6 +211,8 @@ namespace UnityEngine
     {
         public string name { get; set; } = "";
         public float speed { get; set; } = 1;
+        /// <summary>A clip's length in seconds, given by the host (Host.Clip); 0 plays on until stopped.</summary>
+        internal float length;
     }
 
     public class Animation : Behaviour, IEnumerable
@@ -230,15 +232,19 @@ namespace UnityEngine
                 return n;
             }
         }
-        public bool isPlaying => playing;
-        public bool IsPlaying(string name) => playing && current != null && current.name == name;
+        float started;
+        // As in Unity, a clip played once stops at its end (scaled time, at its speed); a state
+        // without a length (no clip given) plays on, like a looping clip.
+        public bool isPlaying => playing && !(current != null && current.length > 0
+            && (Time.time - started) * Math.Abs(current.speed) >= current.length);
+        public bool IsPlaying(string name) => isPlaying && current != null && current.name == name;
         public bool Play()
         {
             if (current == null && states.Count > 0) current = states[0];
             if (current == null) return false;
-            playing = true; return true;
+            playing = true; started = Time.time; return true;
         }
-        public bool Play(string animation) { current = this[animation]; playing = true; return true; }
+        public bool Play(string animation) { current = this[animation]; playing = true; started = Time.time; return true; }
         public void CrossFade(string animation) => Play(animation);
         public AnimationState PlayQueued(string animation) { Play(animation); return current; }
         public void Stop() => playing = false;
@@ -250,7 +256,7 @@ namespace UnityEngine
             AnimationState cur = null;
             foreach (var s in states)
             {
-                var c = new AnimationState { name = s.name, speed = s.speed };
+                var c = new AnimationState { name = s.name, speed = s.speed, length = s.length };
                 if (s == current) cur = c;
                 copies.Add(c);
             }
