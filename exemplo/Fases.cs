@@ -47,11 +47,7 @@ public static partial class Cenas
 		{
 			Fase(MundoAtual.HorarioTipo.Noite, "The reapers march tonight: do not let them reach the castle!", 4, V(8, 0),
 				V(-6, 2), V(-2, -3), V(2, 5), V(4, -3), V(6, 3));
-			GameObject caminho = NovoCaminho("caminho1", V(-10, -4), V(0, 2), V(8, 0));
-			NovaOnda(0, Inimigo.InimigoTipo.Ceifador, 6, caminho).tempoEntreInimigos = 1;
-			Onda reforco = NovaOnda(1, Inimigo.InimigoTipo.Ceifador, 5, caminho);
-			reforco.tempoEntreInimigos = 1;
-			reforco.energiaAdicional = 50;
+			Especiais();
 		});
 	}
 
@@ -418,5 +414,82 @@ public static partial class Cenas
 		a.lava = new Estruturas.ArmadilhaItem { chao = Arte.Filho(g, "lavaChao", Vector3.zero), fumaca = Arte.Filho(g, "lavaFumaca", Vector3.zero) };
 		Esfera(g, 1, true);
 		return Prefab(g);
+	}
+
+	// mundo2 (e a fase de teste): ondas com as habilidades dos inimigos, as zonas de Utility ao
+	// longo do caminho, uma armadilha na entrada e o chefao, que a OndaGestor acorda depois da
+	// ultima onda
+	private static void Especiais()
+	{
+		GameObject caminho = NovoCaminho("caminho1", V(-10, -4), V(-5, -1), V(0, 2), V(4, 1), V(8, 0));
+		GameObject normal = inimigoDaFase;
+		NovaOnda(0, Inimigo.InimigoTipo.Arpixa, 1, caminho);
+		NovaOnda(1, Inimigo.InimigoTipo.Demonita, 2, caminho).tempoEntreInimigos = 1;
+		// Ninguem acrescenta o Acelerador nos scripts: o prefab destes o traz (5 s mais rapidos)
+		inimigoDaFase = Variante(g => g.AddComponent<Acelerador>());
+		NovaOnda(2, Inimigo.InimigoTipo.Ceifador, 3, caminho).tempoEntreInimigos = 1;
+		inimigoDaFase = Variante(g => g.GetComponent<Inimigo>().teletransportavel = true);
+		NovaOnda(3, Inimigo.InimigoTipo.Lobinha, 3, caminho);
+		inimigoDaFase = normal;
+		NovaOnda(4, Inimigo.InimigoTipo.AnaoZumbi, 2, caminho);
+		// A explosao da MelecaDentuca fica guardada no inimigo ate ele morrer
+		inimigoDaFase = Variante(g =>
+		{
+			GameObject explosao = Arte.Filho(g, "explosaoMeleca", Vector3.zero);
+			Arte.Com<InimigoExplosao>(explosao);
+			explosao.SetActive(false);
+			g.GetComponent<Inimigo>().inimigoExplosaoMeleca = explosao;
+		});
+		NovaOnda(5, Inimigo.InimigoTipo.MelecaDentuca, 2, caminho);
+		inimigoDaFase = normal;
+
+		// Zonas de 2 x 2: invisiveis de x -4 a -1, fumaca de 1.5 a 3.5, perimetro de -9.3 a 6.5
+		Zona(Utility.UtilityTipo.PerimetroInicio, V(-8.3f, -3));
+		Zona(Utility.UtilityTipo.InvisivelInicio, V(-3, 0.2f));
+		Zona(Utility.UtilityTipo.InvisivelFim, V(0, 2));
+		Zona(Utility.UtilityTipo.Fumaca, V(2.5f, 1.4f));
+		Zona(Utility.UtilityTipo.PerimetroFim, V(5.5f, 0.6f));
+		// Uma armadilha de veneno na entrada: a Armadilha se desfaz 10 s depois de acordar
+		GameObject armadilha = (GameObject)Object.Instantiate(PrefabArmadilha(), V(-10, -4), Quaternion.identity);
+		armadilha.name = "armadilha";
+		armadilha.GetComponent<Armadilha>().tipo = ParticulaAtachada.ParticulaAtachadaTipo.Veneno;
+
+		// O chefao: so o modelo do seu tipo fica; ataca (invoca) dentro do perimetro
+		GameObject chefao = Arte.Objeto("chefao", "Chefao", V(-10, -4));
+		Chefao c = Arte.Com<Chefao>(chefao);
+		c.tipo = Chefao.ChefaoTipo.Zatora;
+		c.inimigoPrefab = normal;
+		c.inimigoTipo = Inimigo.InimigoTipo.Lobinha;
+		c.inimigoCaminho = caminho;
+		c.inimigosParaGerar = 2;
+		c.tempoEntreInimigos = 3;
+		c.particulasBoneMaoEsquerda = Arte.Filho(chefao, "maoEsquerda", new Vector3(-0.5f, 0.5f, 0));
+		c.particulasBoneMaoDireita = Arte.Filho(chefao, "maoDireita", new Vector3(0.5f, 0.5f, 0));
+		Animation animacao = SubModelo(chefao, "zatora").GetComponent<Animation>();
+		Host.Clip(animacao, "atacando", 1);
+		Host.Clip(animacao, "atacando-voltando", 1);
+		Arte.Com<CaminhoSeguidor>(chefao).caminho = caminho;
+		chefao.GetComponent<CaminhoSeguidor>().velocidade = 0.4f;
+		Arte.Com<BarraEnergia>(chefao);
+		chefao.AddComponent<AudioSource>();
+		// 1.1 de altura: alinhado ao chao, fica na altura dos nos do caminho
+		Caixa(chefao, Vector3.zero, new Vector3(1, 1.1f, 1), false);
+		Corpo(chefao);
+	}
+
+	// Um prefab de inimigo com algo a mais
+	private static GameObject Variante(System.Action<GameObject> montar)
+	{
+		GameObject g = PrefabInimigo();
+		montar(g);
+		return Prefab(g);
+	}
+
+	private static void Zona(Utility.UtilityTipo tipo, Vector3 posicao)
+	{
+		GameObject g = Arte.Objeto("zona" + tipo, "Untagged", posicao);
+		Arte.Com<Utility>(g).tipo = tipo;
+		g.AddComponent<MeshRenderer>();
+		Caixa(g, new Vector3(0, 1, 0), new Vector3(2, 2, 2), true);
 	}
 }
