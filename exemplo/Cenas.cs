@@ -13,6 +13,7 @@ public static partial class Cenas
 		Host.RegisterScene("guia", Guia);
 		Host.RegisterScene("loja", () => Camera());
 		RegistrarFases();
+		RegistrarDepuracao();
 	}
 
 	private static void Startup()
