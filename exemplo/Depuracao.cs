@@ -21,9 +21,13 @@ public static partial class Cenas
 			Startup();
 			GameObject jogo = Host.SceneObjects.Last(g => g.CompareTag("Jogo"));
 			jogo.SetActive(false);
+			// O mundo da fase, com todas as torres liberadas; reiniciar a recarrega
+			Estruturas.Mundo mundo = Mundo(0, 0, 0, Liberadas(true, true, true, true, true, true));
+			mundo.nome = "teste";
+			jogo.GetComponent<Jogo>().mundoAtual = mundo;
 			// A primeira arvore fica junto ao caminho, no trecho invisivel: uma torre ali fica ao alcance
 			// da explosao de um inimigo
-			Fase(MundoAtual.HorarioTipo.Noite, "", 4, V(8, 0), V(-1, 2.2f), V(-6, 2), V(2, 5), V(4, -3), V(6, 3))
+			Fase(MundoAtual.HorarioTipo.Noite, "", 4, V(8, 0), V(-2, 2.1f), V(-6, 2), V(2, 5), V(4, -3), V(6, 3))
 				.GetComponent<MundoAtual>().checarJogo = false;
 			Especiais();
 			zTeste teste = Arte.Com<zTeste>(Novo("zTeste", "Untagged"));

@@ -423,15 +423,15 @@ public static partial class Cenas
 	{
 		GameObject caminho = NovoCaminho("caminho1", V(-10, -4), V(-5, -1), V(0, 2), V(4, 1), V(8, 0));
 		GameObject normal = inimigoDaFase;
-		NovaOnda(0, Inimigo.InimigoTipo.Arpixa, 1, caminho);
-		NovaOnda(1, Inimigo.InimigoTipo.Demonita, 2, caminho).tempoEntreInimigos = 1;
+		// O AnaoZumbi fica invisivel ao primeiro dano (a armadilha de fogo da entrada)
+		NovaOnda(0, Inimigo.InimigoTipo.AnaoZumbi, 2, caminho);
+		NovaOnda(1, Inimigo.InimigoTipo.Arpixa, 1, caminho);
+		NovaOnda(2, Inimigo.InimigoTipo.Demonita, 2, caminho).tempoEntreInimigos = 1;
 		// Ninguem acrescenta o Acelerador nos scripts: o prefab destes o traz (5 s mais rapidos)
 		inimigoDaFase = Variante(g => g.AddComponent<Acelerador>());
-		NovaOnda(2, Inimigo.InimigoTipo.Ceifador, 3, caminho).tempoEntreInimigos = 1;
+		NovaOnda(3, Inimigo.InimigoTipo.Ceifador, 3, caminho).tempoEntreInimigos = 1;
 		inimigoDaFase = Variante(g => g.GetComponent<Inimigo>().teletransportavel = true);
-		NovaOnda(3, Inimigo.InimigoTipo.Lobinha, 3, caminho);
-		inimigoDaFase = normal;
-		NovaOnda(4, Inimigo.InimigoTipo.AnaoZumbi, 2, caminho);
+		NovaOnda(4, Inimigo.InimigoTipo.Lobinha, 3, caminho);
 		// A explosao da MelecaDentuca fica guardada no inimigo ate ele morrer
 		inimigoDaFase = Variante(g =>
 		{
@@ -449,10 +449,10 @@ public static partial class Cenas
 		Zona(Utility.UtilityTipo.InvisivelFim, V(0, 2));
 		Zona(Utility.UtilityTipo.Fumaca, V(2.5f, 1.4f));
 		Zona(Utility.UtilityTipo.PerimetroFim, V(5.5f, 0.6f));
-		// Uma armadilha de veneno na entrada: a Armadilha se desfaz 10 s depois de acordar
+		// Uma armadilha de fogo na entrada: a Armadilha se desfaz 10 s depois de acordar
 		GameObject armadilha = (GameObject)Object.Instantiate(PrefabArmadilha(), V(-10, -4), Quaternion.identity);
 		armadilha.name = "armadilha";
-		armadilha.GetComponent<Armadilha>().tipo = ParticulaAtachada.ParticulaAtachadaTipo.Veneno;
+		armadilha.GetComponent<Armadilha>().tipo = ParticulaAtachada.ParticulaAtachadaTipo.Fogo;
 
 		// O chefao: so o modelo do seu tipo fica; ataca (invoca) dentro do perimetro
 		GameObject chefao = Arte.Objeto("chefao", "Chefao", V(-10, -4));
