@@ -142,6 +142,9 @@ public class FasesTestes
 			{
 				foreach (GameObject g in GameObject.FindGameObjectsWithTag("Inimigo"))
 					g.GetComponent<Inimigo>().Dano(100000);
+				// mundo2 termina com o chefao, que acorda depois da ultima onda
+				foreach (GameObject g in GameObject.FindGameObjectsWithTag("Chefao"))
+					g.GetComponent<Chefao>().Dano(100000);
 				return j.Desenhou("DrawTexture", "placarFundo");
 			}, 120));
 			Assert.True(Mundo(2).Jogado);
