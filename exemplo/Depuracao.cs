@@ -14,7 +14,11 @@ public static partial class Cenas
 			// Inimigo.Inicializar pega as particulas da Demonita no MundoAtual, e o Aeropopo cria o seu campo de forca
 			Arte.Com<ParticulasGestor>(Novo("MundoAtual", "MundoAtual")).inimigo = new Estruturas.ParticulasInimigoTiro { demonita = Particula("demonita") };
 			GameObject campo = Prefab(Novo("campoForca", "CampoForca"), g => Arte.Com<CampoForca>(g));
-			Arte.Com<zInimigo>(Novo("zInimigo", "Untagged")).inimigoPrefab = Variante(g => g.GetComponent<Inimigo>().campoForcaPrefab = campo);
+			Arte.Com<zInimigo>(Novo("zInimigo", "Untagged")).inimigoPrefab = Variante(g =>
+			{
+				OssoDaDemonita(g);
+				g.GetComponent<Inimigo>().campoForcaPrefab = campo;
+			});
 		});
 		Host.RegisterScene("teste", () =>
 		{

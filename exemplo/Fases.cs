@@ -426,6 +426,7 @@ public static partial class Cenas
 		// O AnaoZumbi fica invisivel ao primeiro dano (a armadilha de fogo da entrada)
 		NovaOnda(0, Inimigo.InimigoTipo.AnaoZumbi, 2, caminho);
 		NovaOnda(1, Inimigo.InimigoTipo.Arpixa, 1, caminho);
+		inimigoDaFase = Variante(OssoDaDemonita);
 		NovaOnda(2, Inimigo.InimigoTipo.Demonita, 2, caminho).tempoEntreInimigos = 1;
 		// Ninguem acrescenta o Acelerador nos scripts: o prefab destes o traz (5 s mais rapidos)
 		inimigoDaFase = Variante(g => g.AddComponent<Acelerador>());
@@ -483,6 +484,14 @@ public static partial class Cenas
 		GameObject g = PrefabInimigo();
 		montar(g);
 		return Prefab(g);
+	}
+
+	// O modelo da Demonita tem o osso Armature/Empty que leva a sua particula (Inimigo.particulaVirarFilhaEmpty)
+	private static void OssoDaDemonita(GameObject g)
+	{
+		foreach (Transform t in g.transform)
+			if (t.name == Inimigo.InimigoTipo.Demonita.ToString())
+				Arte.Filho(Arte.Filho(t.gameObject, "Armature", Vector3.zero), "Empty", new Vector3(0, 0.5f, 0));
 	}
 
 	private static void Zona(Utility.UtilityTipo tipo, Vector3 posicao)
