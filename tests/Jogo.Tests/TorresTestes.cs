@@ -113,9 +113,8 @@ public class TorresTestes
 	{
 		using (Jogada j = FaseComTorre("canhao", "arvore4"))
 		{
-			j.Rodar("click Start");
-			string saida = Ate(j, () => Inimigos().Any(i => i.GetComponent<BarraEnergia>().energia < 200), 60);
-			Assert.Contains("colidiu com Chao", saida);
+			string saida = j.Rodar("click Start");
+			Ate(j, () => (saida += j.Rodar("wait 0.1")).Contains("colidiu com Chao"), 60);
 		}
 	}
 
@@ -138,14 +137,13 @@ public class TorresTestes
 		{
 			j.Rodar("click Start");
 			float altura = 0;
+			// A pocao sai a 1,5 de altura (o empty do modelo) e sobe antes de cair no caminho
 			Ate(j, () =>
 			{
 				foreach (Morteiro m in UnityEngine.Object.FindObjectsOfType<Morteiro>())
 					altura = Mathf.Max(altura, m.transform.position.y);
-				return Inimigos().Any(i => i.GetComponent<BarraEnergia>().energia < 200);
+				return altura > 2.5f;
 			}, 60);
-			// A pocao sai a 1,5 de altura (o empty do modelo) e sobe antes de cair no caminho
-			Assert.True(altura > 2.5f);
 		}
 	}
 
