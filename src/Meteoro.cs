@@ -73,6 +73,7 @@ public class Meteoro : MonoBehaviour
         {
             alvo = collision.gameObject;
             collision.gameObject.GetComponent<Inimigo>().Dano(dano);
+            if (redutor) alvo.AddComponent<RedutorVelocidade>();
         }
         else if (collision.gameObject.tag.Equals("Chefao"))
         {

@@ -67,6 +67,29 @@ public class EspeciaisTestes
 	}
 
 	[Fact]
+	public void MeteoroComOItemDaLojaDeixaOInimigoAtingidoLento()
+	{
+		using (Jogada j = new Jogada())
+		{
+			j.Rodar("wait 0.1");
+			GameObject.FindGameObjectWithTag("Jogo").GetComponent<Loja>().items[12].Comprar();
+			AbrirMundo2(j);
+			for (int i = 0; i < 5; i++)
+				MundoAtual().GetComponent<Carteira>().AdicionarPocao();
+			j.Rodar("click Start");
+			Assert.True(j.Esperar(() => GameObject.FindGameObjectWithTag("Inimigo") != null, 15));
+			j.Rodar("wait 0.1", "click botaoEspecial1");
+			bool lento = false;
+			for (int f = 0; f < 90 && !lento; f++)
+			{
+				Host.Frame();
+				lento = UnityEngine.Object.FindObjectsOfType<RedutorVelocidade>().Length > 0;
+			}
+			Assert.True(lento);
+		}
+	}
+
+	[Fact]
 	public void ChefaoAcordaDepoisDaUltimaOndaInvocaEVenceAFaseAoMorrer()
 	{
 		using (Jogada j = new Jogada())
