@@ -34,11 +34,15 @@ public sealed class Jogada : IDisposable
 		return saida.ToString().Substring(inicio);
 	}
 
-	// Roda meio segundo por vez ate a condicao valer ou o tempo acabar.
-	public bool Esperar(Func<bool> condicao, float segundos)
+	// Tudo o que o jogo imprimiu desde o inicio da partida.
+	public string Impresso { get { return saida.ToString(); } }
+
+	// Roda o jogo um passo (meio segundo, se nao dito) por vez ate a condicao valer ou o tempo acabar.
+	public bool Esperar(Func<bool> condicao, float segundos, float passo = 0.5f)
 	{
-		for (float t = 0; t < segundos && !condicao(); t += 0.5f)
-			Rodar("wait 0.5");
+		string esperar = "wait " + passo.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		for (float t = 0; t < segundos && !condicao(); t += passo)
+			Rodar(esperar);
 		return condicao();
 	}
 

@@ -47,14 +47,10 @@ public class TorresTestes
 		return UnityEngine.Object.FindObjectsOfType<Inimigo>();
 	}
 
-	// Roda o jogo de 0,1 em 0,1 segundo ate a condicao valer (ou o tempo acabar) e devolve o impresso
-	private static string Ate(Jogada j, Func<bool> condicao, float segundos)
+	// Roda o jogo de 0,1 em 0,1 segundo ate a condicao valer, que tem de valer antes do tempo acabar
+	private static void Ate(Jogada j, Func<bool> condicao, float segundos)
 	{
-		string saida = "";
-		for (float t = 0; t < segundos && !condicao(); t += 0.1f)
-			saida += j.Rodar("wait 0.1");
-		Assert.True(condicao());
-		return saida;
+		Assert.True(j.Esperar(condicao, segundos, 0.1f));
 	}
 
 	[Fact]
@@ -113,8 +109,9 @@ public class TorresTestes
 	{
 		using (Jogada j = FaseComTorre("canhao", "arvore4"))
 		{
-			string saida = j.Rodar("click Start");
-			Ate(j, () => (saida += j.Rodar("wait 0.1")).Contains("colidiu com Chao"), 60);
+			j.Rodar("click Start");
+			int inicio = j.Impresso.Length;
+			Ate(j, () => j.Impresso.IndexOf("colidiu com Chao", inicio) >= 0, 60);
 		}
 	}
 
