@@ -49,13 +49,14 @@ namespace UnityEngine
         public static void Pick(GameObject go)
         {
             Hover(go);
-            Press(3);
+            Press(3, go);
         }
-        // The button is held for the given frames (a click on an object lasts about 0.1 s), then released.
-        static void Press(int frames)
+        // The button is held for the given frames (a click on an object lasts about 0.1 s), then released;
+        // on an object the hand follows it while the camera pans.
+        static void Press(int frames, GameObject go = null)
         {
             Input.nextButton = true;
-            for (int i = 0; i < frames; i++) Engine.Frame();
+            for (int i = 0; i < frames; i++) { if (go != null) Input.mouse = Engine.PointOver(go); Engine.Frame(); }
             Input.nextButton = false; Engine.Frame();
         }
         public static void Key(KeyCode key)
@@ -455,13 +456,14 @@ namespace UnityEngine
             if (pendingLevel != null) { string n = pendingLevel; pendingLevel = null; LoadNow(n); }
         }
 
-        /// <summary>The screen point over the centre of the top face of the object's collider (or over its position).</summary>
+        /// <summary>The screen point where a player presses the object: inside the top face of its collider, at the
+        /// edge nearest the top of the screen (a tilted camera shows the body above the base), or over its position.</summary>
         internal static Vector3 PointOver(GameObject g)
         {
             if (Object.IsNull(g)) return Input.mouse;
             var col = g.GetComponent<Collider>() ?? g.GetComponentInChildren<Collider>();
             Vector3 p = g.tr.position;
-            if (col != null) { col.Bounds(out var min, out var max); p = new Vector3((min.x + max.x) / 2, max.y, (min.z + max.z) / 2); }
+            if (col != null) { col.Bounds(out var min, out var max); p = new Vector3((min.x + max.x) / 2, max.y, Mathf.Max((min.z + max.z) / 2, max.z - 0.1f)); }
             return Camera.Project(Camera.main, p);
         }
     }

@@ -165,10 +165,10 @@ public class TorresTestes
 		{
 			j.Rodar("pick arvore3", "wait 3", "pick Torre-1", "wait 3", "pick Torre-1", "wait 0.3");
 			Assert.True(j.Desenhou("Button", "contextMenuSell") && j.Desenhou("Button", "contextMenuUpgrade2") && j.Desenhou("Label", "75"));
-			j.Rodar("click contextMenuUpgrade2", "wait 1", "pick Torre-1", "wait 0.3");
+			j.Rodar("click contextMenuUpgrade2", "wait 1", "pick Torre-1", "wait 0.3", "pick Torre-1", "wait 0.3");
 			Assert.Equal(2, Torre().nivel);
 			Assert.True(j.Desenhou("Button", "contextMenuUpgrade3") && j.Desenhou("Label", "150"));
-			j.Rodar("click contextMenuUpgrade3", "wait 1", "pick Torre-1", "wait 0.3");
+			j.Rodar("click contextMenuUpgrade3", "wait 1", "pick Torre-1", "wait 0.3", "pick Torre-1", "wait 0.3");
 			Assert.Equal(3, Torre().nivel);
 			Assert.True(j.Desenhou("Button", "botaoEspecialTipo1.arco") && j.Desenhou("Button", "botaoEspecialTipo2.arco"));
 			Assert.True(j.Desenhou("Label", "320") && j.Desenhou("Label", "300"));
@@ -180,13 +180,29 @@ public class TorresTestes
 	}
 
 	[Fact]
+	public void OMenuDeOutraTorreAbreSemVenderATorre()
+	{
+		// O clique abre o menu pelo corpo da torre, acima do botao de vender que o menu desenha
+		using (Jogada j = new Jogada("teste"))
+		{
+			j.Rodar("wait 1", "pick arvore1", "wait 3", "pick arvore1", "wait 0.5", "click arco", "wait 2",
+				"pick arvore4", "wait 5", "pick arvore4", "wait 0.5", "click arco", "wait 3",
+				"pick Torre-1", "wait 5", "pick Torre-1", "wait 0.5", "click contextMenuUpgrade2", "wait 1",
+				"pick Torre-2", "wait 5", "pick Torre-2", "wait 0.5", "click contextMenuUpgrade2", "wait 1");
+			Assert.Equal(2, Torre("Torre-2").nivel);
+			Assert.Equal(13000 - 50 - 50 - 75 - 75, Carteira().SaldoDisponivel);
+			Assert.DoesNotContain("exception", j.Impresso);
+		}
+	}
+
+	[Fact]
 	public void NoMundo1OsEspeciaisFicamTravados()
 	{
 		using (Jogada j = FaseComTorre("arco", "arvore4", mundo: 1))
 		{
 			Assert.Equal("mundo1", Application.loadedLevelName);
 			j.Rodar("pick arvore5", "wait 3", "pick Torre-1", "wait 3", "pick Torre-1", "wait 0.3", "click contextMenuUpgrade2", "wait 1",
-				"pick Torre-1", "wait 0.3", "click contextMenuUpgrade3", "wait 1", "pick Torre-1", "wait 0.3");
+				"pick Torre-1", "wait 0.3", "pick Torre-1", "wait 0.3", "click contextMenuUpgrade3", "wait 1", "pick Torre-1", "wait 0.3", "pick Torre-1", "wait 0.3");
 			Assert.Equal(3, Torre().nivel);
 			Assert.Equal(2, Host.Gui.Count(r => r.Kind == "Button" && r.Text == "contextMenuItemLocked"));
 			Assert.False(j.Desenhou("Button", "botaoEspecialTipo1.arco"));
@@ -242,7 +258,7 @@ public class TorresTestes
 	{
 		using (Jogada j = TutorialComArco())
 		{
-			j.Rodar("wait 8", "pick arvore1", "wait 2", "pick Torre-1", "wait 2", "pick Torre-1", "wait 0.3", "click contextMenuUpgrade2", "wait 1", "pick Torre-1", "wait 0.3");
+			j.Rodar("wait 8", "pick arvore1", "wait 2", "pick Torre-1", "wait 2", "pick Torre-1", "wait 0.3", "click contextMenuUpgrade2", "wait 1", "pick Torre-1", "wait 0.3", "pick Torre-1", "wait 0.3");
 			Assert.Equal(2, Torre().nivel);
 			Assert.True(j.Desenhou("Button", "contextMenuItemLocked"));
 			Assert.False(j.Desenhou("Button", "contextMenuUpgrade3"));
