@@ -20,10 +20,11 @@ public static partial class Cenas
 	{
 		GameObject jogo = Arte.Objeto("Jogo", "Jogo", Vector3.zero);
 		Arte.Com<Jogo>(jogo);
+		// O mundo2 comeca com 800 moedas: os arcos e os seus upgrades antes do Start
 		Arte.Com<MundoGestor>(jogo).mundos = new[] {
 			Mundo(150, 250, 300, Liberadas(true, true, false, false, false, false)),
 			Mundo(350, 180, 350, Liberadas(true, true, true, true, false, false)),
-			Mundo(550, 260, 400, Liberadas(true, true, true, true, true, true)),
+			Mundo(550, 260, 800, Liberadas(true, true, true, true, true, true)),
 		};
 		Arte.Com<Loja>(jogo).items = ItensDaLoja();
 		Arte.Com<EfeitoMusical>(jogo);

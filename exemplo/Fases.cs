@@ -33,28 +33,39 @@ public static partial class Cenas
 		});
 		Host.RegisterScene("mundo1", () =>
 		{
+			// As arvores ficam a menos de 2,5 dos caminhos, a 1 e a 6 entre os dois, ao alcance do arco
 			Fase(MundoAtual.HorarioTipo.Tarde, "The road splits in two: guard both paths to the castle!", 3, V(8, 0),
-				V(-5, 0), V(0, -5), V(0, 5), V(4, -3), V(4, 3), V(-6, -8));
+				V(-3, 0), V(-6, -2.5f), V(-6, 2.5f), V(4, -2), V(4, 2), V(0, 0));
 			GameObject norte = NovoCaminho("caminho1", V(-10, -6), V(-2, -2), V(8, 0));
 			GameObject sul = NovoCaminho("caminho2", V(-10, 6), V(-2, 2), V(8, 0));
-			NovaOnda(0, Inimigo.InimigoTipo.Borgo, 4, norte).items = new[] { null, new Estruturas.InimigoItems { pocao = true } };
+			// As ondas vem com menos energia, para que as torres de nivel 1 e 2 as derrubem
+			Onda borgos = NovaOnda(0, Inimigo.InimigoTipo.Borgo, 4, norte);
+			borgos.items = new[] { null, new Estruturas.InimigoItems { pocao = true } };
+			borgos.energiaAdicional = -75;
 			Onda grupos = NovaOnda(1, Inimigo.InimigoTipo.Lobinha, 6, norte);
 			grupos.caminhoOpcional1 = sul;
 			grupos.disposicao = Onda.OndaDisposicaoTipo.Grupo;
 			grupos.quantidadePorGrupo = 3;
 			grupos.tempoEntreGrupos = 4;
 			grupos.tempoEntreInimigos = 0;
-			NovaOnda(2, Inimigo.InimigoTipo.Ceifador, 5, sul);
+			grupos.energiaAdicional = -50;
+			NovaOnda(2, Inimigo.InimigoTipo.Ceifador, 5, sul).energiaAdicional = -75;
 			// Sem torres, as ondas somam 114 de ataque: a base cai no segundo barbaro
-			NovaOnda(3, Inimigo.InimigoTipo.Barbaro, 3, sul).caminhoOpcional1 = norte;
+			Onda barbaros = NovaOnda(3, Inimigo.InimigoTipo.Barbaro, 3, sul);
+			barbaros.caminhoOpcional1 = norte;
+			barbaros.energiaAdicional = -75;
 		});
 		Host.RegisterScene("mundo2", () =>
 		{
 			// As arvores ficam a 1,5 do caminho, ao alcance de todas as torres; a 2 e a 4 ficam ao sul
-			// dele, onde a guarda dos soldados da espada cai sobre o caminho
+			// dele, onde a guarda dos soldados da espada cai sobre o caminho; a 5 fica a 1,75, fora da
+			// zona do fim do perimetro, que a Bruxinha sobre ela tomaria pela arvore
 			Fase(MundoAtual.HorarioTipo.Noite, "The reapers march tonight: do not let them reach the castle!", 4, V(8, 0),
-				V(-7.8f, -0.9f), V(-3.2f, -1.7f), V(2.4f, 3), V(3.6f, -0.5f), V(6.4f, 2));
+				V(-7.8f, -0.9f), V(-3.2f, -1.7f), V(2.4f, 3), V(3.6f, -0.5f), V(6.4f, 2.2f));
 			Especiais();
+			// As ondas vem com metade da energia; a fase de teste as tem inteiras
+			foreach (Onda o in Object.FindObjectsOfType<Onda>())
+				o.energiaAdicional = -50;
 		});
 	}
 
@@ -87,7 +98,10 @@ public static partial class Cenas
 		torres.geladaoPrefab = PrefabSoldado("geladao");
 		ParticulasGestor particulas = Arte.Com<ParticulasGestor>(mundo);
 		particulas.onomatopeias = new Estruturas.ParticulasGestorOnamotopeias { banf = Particula("banf"), kboom = Particula("kboom") };
-		particulas.chao = new Estruturas.ParticulasGestorChao { chaoCurando = Particula("chaoCurando"), chaoInvocando = Particula("chaoInvocando"), chaoInvocando2 = Particula("chaoInvocando2") };
+		// O chefao destroi o chaoInvocando2 ao morrer (Chefao.Destruir): esse fica na cena, nao e prefab
+		GameObject chaoInvocando2 = Novo("chaoInvocando2", "Untagged");
+		chaoInvocando2.AddComponent<ParticleSystem>();
+		particulas.chao = new Estruturas.ParticulasGestorChao { chaoCurando = Particula("chaoCurando"), chaoInvocando = Particula("chaoInvocando"), chaoInvocando2 = chaoInvocando2 };
 		particulas.genericas = new Estruturas.ParticulasGestorGenericas { inimigoAcelerando = Particula("inimigoAcelerando"), inimigoMorrer = Particula("inimigoMorrer") };
 		particulas.inimigo = new Estruturas.ParticulasInimigoTiro { demonita = Particula("demonita") };
 		particulas.chefaoEfeito = new Estruturas.ParticulasChefaoEfeito { zatoraInvocando = Particula("zatoraInvocando") };
@@ -454,7 +468,8 @@ public static partial class Cenas
 			explosao.SetActive(false);
 			g.GetComponent<Inimigo>().inimigoExplosaoMeleca = explosao;
 		});
-		NovaOnda(5, Inimigo.InimigoTipo.MelecaDentuca, 2, caminho);
+		// A ultima onda leva mais de 4 s para nascer: a OndaGestor mostra o caminho dela por 4 s
+		NovaOnda(5, Inimigo.InimigoTipo.MelecaDentuca, 2, caminho).tempoEntreInimigos = 3;
 		inimigoDaFase = normal;
 
 		// Zonas de 2 x 2: invisiveis de x -4 a -1, fumaca de 1.5 a 3.5, perimetro de -9.3 a 6.5
