@@ -1,6 +1,9 @@
 // Os trabalhos de uma fase jogada a partir do mapa: inicio, bruxinha, construcao, ondas,
 // vitoria, derrota e a barra de configuracoes, pelo exemplo.
+using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -151,6 +154,41 @@ public class FasesTestes
 				return j.Desenhou("DrawTexture", "placarFundo");
 			}, 120));
 			Assert.True(Mundo(2).Jogado);
+		}
+	}
+
+	// As tres linhas printf do exemplo do README que vence os tres mundos, cada uma em comandos
+	private static string[][] PartidaDoReadme()
+	{
+		DirectoryInfo pasta = new DirectoryInfo(AppContext.BaseDirectory);
+		while (!File.Exists(Path.Combine(pasta.FullName, "README.md")))
+			pasta = pasta.Parent;
+		string readme = File.ReadAllText(Path.Combine(pasta.FullName, "README.md"));
+		string bloco = readme.Substring(readme.IndexOf("    { printf"));
+		bloco = bloco.Substring(0, bloco.IndexOf("dotnet run"));
+		return Regex.Matches(bloco, "printf '([^']*)'").Select(m => m.Groups[1].Value.Split(new[] { "\\n" }, StringSplitOptions.RemoveEmptyEntries)).ToArray();
+	}
+
+	[Fact]
+	public void OExemploDoReadmeVenceOsTresMundosComOChefao()
+	{
+		string[][] partida = PartidaDoReadme();
+		Assert.Equal(3, partida.Length);
+		using (Jogada j = new Jogada())
+		{
+			j.Rodar(partida[0]);
+			Assert.Contains("adicionarEstrelas definiu o mundo mundo1", j.Rodar(partida[1]));
+			// No mapa o mundo2 fica liberado, com o seu marcador no lugar do travado
+			Assert.Equal("mapa", Application.loadedLevelName);
+			Assert.True(Mundo(2).liberado && j.Desenhou("Button", "marcador") && !j.Desenhou("Label", "travado"));
+			string mundo2 = j.Rodar(partida[2]);
+			Assert.Contains("Ativando chefao", mundo2);
+			Assert.Contains("somNascimento (chefao)", mundo2);
+			Assert.Contains("adicionarEstrelas definiu o mundo mundo2", mundo2);
+			Assert.Equal("mapa", Application.loadedLevelName);
+			Assert.True(Mundo(0).Jogado && Mundo(1).Jogado && Mundo(2).Jogado);
+			Assert.DoesNotContain("exception", j.Impresso);
+			Assert.DoesNotContain("error:", j.Impresso);
 		}
 	}
 }
