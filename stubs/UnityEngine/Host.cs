@@ -285,6 +285,11 @@ namespace UnityEngine
         }
         internal static void AddInvoke(MonoBehaviour mb, string name, float t) =>
             invokes.Add(new Inv { mb = mb, name = name, due = time + t });
+        internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.RemoveAll(i => i.mb == mb && i.name == name);
+        internal static void StopCoroutines(MonoBehaviour mb)
+        {
+            foreach (var co in coroutines) if (co.owner == mb) co.done = true;
+        }
         static void TickInvokes()
         {
             foreach (var inv in invokes.ToArray())

@@ -42,6 +42,16 @@ namespace UnityEngine
         }
         public void Stop() => playing = false;
         internal override void AfterClone() => playing = false;
+        /// <summary>Plays the clip on an object of its own at that point, removed when the clip ends.</summary>
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            var g = new GameObject("One shot audio");
+            g.transform.position = position;
+            var s = g.AddComponent<AudioSource>();
+            s.clip = clip;
+            s.Play();
+            Destroy(g, IsNull(clip) ? 0 : clip.length);
+        }
     }
 
     // ---- rendering ----

@@ -198,6 +198,8 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, r as IEnumerator, methodName);
         }
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     /// <summary>What StartCoroutine returns; yield it to wait for the coroutine to end.</summary>

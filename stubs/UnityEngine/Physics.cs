@@ -280,5 +280,9 @@ namespace UnityEngine
         public static Event current => cur;
         /// <summary>GUI coordinates, y from the top.</summary>
         public Vector2 mousePosition => new Vector2(Input.mouse.x, Screen.height - Input.mouse.y);
+        /// <summary>OnGUI runs once a frame here, as the pass that draws.</summary>
+        public EventType type => EventType.Repaint;
     }
+
+    public enum EventType { Repaint }
 }
