@@ -1,10 +1,10 @@
 /*
  * Keeps the list of enemies and bosses inside a tower's trigger range and assigns the parent
  * Torre's targets. Entries are added in OnTriggerEnter only if the Torre can attack at the enemy's
- * localizacao, and they are removed on exit or once destroyed. Every entry re-runs target
- * selection. The primary target favours bosses and skips invisible ones; ice towers also skip
- * frozen targets and targets another tower holds. Multi-target towers then pick up to two more
- * distinct targets. The Area must be a child of an object with a Torre.
+ * localizacao, and they are removed on exit or once destroyed. Every entry, and the exit of a
+ * target, re-runs target selection. The primary target favours bosses and skips invisible ones;
+ * ice towers also skip frozen targets and targets another tower holds. Multi-target towers then
+ * pick up to two more distinct targets. The Area must be a child of an object with a Torre.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -125,13 +125,19 @@ public class Area : MonoBehaviour
 			{
 				if(alvoEscolhido==other.gameObject)
 				{
-					// Only the primary target is cleared here; alvo2 and alvo3 keep whatever the
-					// Torre already holds.
 					this.gameObject.transform.parent.gameObject.GetComponent<Torre>().alvo = null;
 					alvoEscolhido = null;
 				}
 				
 				alvos.Remove(other.gameObject);
+				
+				// A target that left is replaced by another enemy still inside the area.
+				if(alvoEscolhido==null)
+					this.gameObject.transform.parent.gameObject.GetComponent<Torre>().alvo = alvoEscolhido = escolherAlvo();
+				if(alvoEscolhido2==other.gameObject)
+					this.gameObject.transform.parent.gameObject.GetComponent<Torre>().alvo2 = alvoEscolhido2 = escolherAlvo2();
+				if(alvoEscolhido3==other.gameObject)
+					this.gameObject.transform.parent.gameObject.GetComponent<Torre>().alvo3 = alvoEscolhido3 = escolherAlvo3();
 			}
 		}
 	}
@@ -177,7 +183,7 @@ public class Area : MonoBehaviour
 			}
 		
 			//IGNORA ALVOS CONGELADOS
-			if(ret!=null && ret.GetComponent<Inimigo>().congelado) ret = null;
+			if(ret!=null && ret.GetComponent<Inimigo>()!=null && ret.GetComponent<Inimigo>().congelado) ret = null;
 		}
 		
 		return ret;
@@ -191,9 +197,8 @@ public class Area : MonoBehaviour
 			if(t.GetComponent<Torre>().alvo!=null){
 				if(t.GetComponent<Torre>().alvo.Equals(g))
 				{
-					// A tower counts as another tower only when its object name differs from this
-					// object's name.
-					if(!t.gameObject.name.Equals(this.gameObject.name)){
+					// Any tower but the one this area belongs to counts as another tower.
+					if(t.gameObject!=this.gameObject.transform.parent.gameObject){
 						return true;
 					}
 				}

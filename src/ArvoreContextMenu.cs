@@ -214,11 +214,7 @@ public class ArvoreContextMenu : MonoBehaviour
 			itemr.y = itemr.y+(itemDimensao.y*3);
 		}
 		
-		// Cleared on every OnGUI call before the buttons are drawn, so they hold only a press made
-		// during that call.
-		menuClicado = false;
-		botaoClicado = string.Empty;
-		
+		// A press stays recorded until Update uses it, as OnGUI runs again in the same frame.
 		contador = 0;
 		
 		Texture2D t1;

@@ -59,7 +59,9 @@ public class ContextMenu : MonoBehaviour
 		}
 
 		//mostrar menu
-		if (Clicou() && PodeMostrarMenu())
+		// A held button opens the menu once; only trees and towers have a menu
+		if (Clicou() && PodeMostrarMenu() && !GetComponent<ArvoreContextMenu>().enabled && !GetComponent<TorreContextMenu>().enabled
+			&& (tipo == selecaoTipo.arvore || tipo == selecaoTipo.torre))
 		{
 			GameObject.FindGameObjectWithTag("Bruxinha").GetComponent<Bruxinha>().tocarSom(GameObject.FindGameObjectWithTag("Jogo").GetComponent<EfeitoSonoro>().menuAbrir);
 

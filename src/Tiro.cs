@@ -153,6 +153,7 @@ public class Tiro : MonoBehaviour {
 			return;
 		}
 		gameObject.AddComponent<Rigidbody>();
+		origem = transform.position;
 		float d = Vector2.Distance( new Vector2(origem.x,origem.z),new Vector2(alvo.transform.position.x,alvo.transform.position.z));
 		
 		alturaMaxima = d/2;
@@ -206,7 +207,7 @@ public class Tiro : MonoBehaviour {
 		float max=0.5f;
 		vertices[0]=origem;
 		for(int i=1;i<CONST_VERTICES_LINERENDERER;i++){
-			Vector3 v=Vector3.Lerp(origem,destino,i/4f);
+			Vector3 v=Vector3.Lerp(origem,destino,i/(CONST_VERTICES_LINERENDERER-1f));
 			v.x=v.x+Random.Range(min,max);
 			v.y=v.y+Random.Range(min,max);
 			vertices[i]=v;
@@ -316,7 +317,7 @@ public class Tiro : MonoBehaviour {
 		if (GetComponent<Morteiro>() != null) {//desativar a rigidbody para nao bugar o pathmorteiro
 			Destroy(GetComponent<Morteiro>());
 		}
-		transform.localRotation=new Quaternion(0,0,0,0);//hack pq objeto fica zuado depois de colisao;
+		transform.localRotation=new Quaternion(0,0,0,1);//hack pq objeto fica zuado depois de colisao;
 		if (somImpacto != null) {//som de impacto
 			GetComponent<AudioSource>().clip=somImpacto;
 			if (GetComponent<AudioSource>().enabled) {
@@ -332,7 +333,6 @@ public class Tiro : MonoBehaviour {
 		}else if (collision.gameObject.GetComponent<Inimigo>()!=null) {
 			OcultarRenderer();
 			emitirParticulasImpacto();
-			aplicarAtaqueEspecialInimigo(collision.gameObject);
 			
 			if (collision.gameObject.GetComponent<Inimigo>().localizacao==Inimigo.InimigoLocalizacao.Ar && torreAtirou.GetComponent<Torre>().tipo==Torre.TorreTipo.gelo) {//caso o inimigo esteja voando e nao seja um tiro, louco nao tem imunidade apenas nao pode ser atingido pela gelo
 				
@@ -519,7 +519,7 @@ public class Tiro : MonoBehaviour {
 			if (d <= 1.5f && i.GetComponent<Inimigo>().localizacao==Inimigo.InimigoLocalizacao.Terra) {
 				if (d <= 0.5f) {
 					i.GetComponent<Inimigo>().Dano(i.GetComponent<Inimigo>().DanoCorrigido(Torre.TorreTipo.canhao,DanoDoTiro()));
-				}else if(d>=0.6 && d<=1.0f){
+				}else if(d>0.5f && d<=1.0f){
 					i.GetComponent<Inimigo>().Dano(i.GetComponent<Inimigo>().DanoCorrigido(Torre.TorreTipo.canhao,DanoDoTiro()/2));
 				}else{
 					i.GetComponent<Inimigo>().Dano(i.GetComponent<Inimigo>().DanoCorrigido(Torre.TorreTipo.canhao,DanoDoTiro()/4));
@@ -562,13 +562,13 @@ public class Tiro : MonoBehaviour {
 			case Torre.TorreTipo.raio:
 				g=(GameObject)Instantiate(particulaImpacto, transform.position, new Quaternion(0,0,0,0));
 				g.name="w-Impacto-Raio-"+DateTime.Now.Minute+DateTime.Now.Second;
-				Funcoes.AtivarParticulas(particulaImpacto);
+				Funcoes.AtivarParticulas(g);
 				g.AddComponent<Destrutivel>();
 				break;			
 			case Torre.TorreTipo.caldeirao:
 				g=(GameObject)Instantiate(particulaImpacto, transform.position, new Quaternion(0,0,0,0));
 				g.name="w-Impacto-Caldeirao-"+DateTime.Now.Minute+DateTime.Now.Second;
-				Funcoes.AtivarParticulas(particulaImpacto);
+				Funcoes.AtivarParticulas(g);
 				g.AddComponent<Destrutivel>();				
 				break;			
 		}

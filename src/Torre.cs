@@ -260,6 +260,7 @@ public class Torre : MonoBehaviour
             segundosCongelada = Mathf.RoundToInt(timerCongelada % 60);
             if (segundosCongelada > TEMPO_PARA_DESCONGELAR)
             {
+                mudarCor(Color.white);
                 congelada = false;
                 timerCongelada = 0;
                 segundosCongelada = 0;
@@ -844,7 +845,7 @@ public class Torre : MonoBehaviour
 
         // Nao atirar no gelo se o alvo ja estiver congelado
         if (tipo == TorreTipo.gelo &&
-            g.GetComponent<Inimigo>().congelado)
+            g.GetComponent<Inimigo>() != null && g.GetComponent<Inimigo>().congelado)
         {
             return;
         }
@@ -986,7 +987,8 @@ public class Torre : MonoBehaviour
 
         // Agurdar terino do disparo e rotacionar a destino
         Invoke("Atirou", this.tempoEsperaAposAtirar);
-        Invoke("AtirarGerarTiro", 1);
+        // Um tiro novo por disparo, e nao um por alvo da torre de varios alvos
+        if (g == alvo) Invoke("AtirarGerarTiro", 1);
         Invoke("OlharDestravar", this.tempoEsperaTravarOlhar);
         Atual.tiro.AtivarDisparo();
     }
@@ -1454,7 +1456,7 @@ public class Torre : MonoBehaviour
                                 euler
                             );
                         tiroPrefab1.name = "w-tiro-" + this.gameObject.name + "-" + Time.time + "-1";
-                        tiroPrefab.GetComponent<Tiro>().empty = Atual.tiro.tiro1.empty;
+                        tiroPrefab1.GetComponent<Tiro>().empty = Atual.tiro.tiro1.empty;
                         tiroPrefab1.GetComponent<Tiro>().torreTipo = this.tipo;
                         tiroPrefab1.GetComponent<Tiro>().torreNivel = this.nivel;
                         tiroPrefab1.GetComponent<Tiro>().torreEspecial = this.especial;
@@ -1471,7 +1473,7 @@ public class Torre : MonoBehaviour
                                 euler
                             );
                         tiroPrefab2.name = "w-tiro-" + this.gameObject.name + "-" + Time.time + "-1";
-                        tiroPrefab.GetComponent<Tiro>().empty = Atual.tiro.tiro2.empty;
+                        tiroPrefab2.GetComponent<Tiro>().empty = Atual.tiro.tiro2.empty;
                         tiroPrefab2.GetComponent<Tiro>().torreTipo = this.tipo;
                         tiroPrefab2.GetComponent<Tiro>().torreNivel = this.nivel;
                         tiroPrefab2.GetComponent<Tiro>().torreEspecial = this.especial;

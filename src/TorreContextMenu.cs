@@ -50,6 +50,10 @@ public class TorreContextMenu : MonoBehaviour {
 		
 	}
 
+	void OnDestroy () {
+		Destroy (contextMenuItemMoedaFundo);
+	}
+
 	// Executado logo antes da atualizacao da tela
 	// Quando a method Update eh chamada no frame atual!
 	void LateUpdate(){
@@ -64,6 +68,7 @@ public class TorreContextMenu : MonoBehaviour {
 						GameObject.FindGameObjectWithTag ("Bruxinha").GetComponent<Bruxinha> ().controlavel = true;
 						alvo.GetComponent<Torre> ().torreNivelVisivel = true;
 						menuContexto = false;
+						this.enabled = false;
 				}
 
 	}
@@ -106,8 +111,7 @@ public class TorreContextMenu : MonoBehaviour {
 				
 			}
 			
-			menuClicado = false;
-			
+			// A press stays recorded until Update uses it, as OnGUI runs again in the same frame.
 			Texture2D textura = contextMenuSell;
 			
 			itemr.x = itemr.x;

@@ -124,6 +124,8 @@ public class TorresTestes
 			j.Rodar("click Start");
 			Ate(j, () => raio.alvo != null && raio.alvo2 != null && raio.alvo3 != null, 60);
 			Ate(j, () => Inimigos().Count(i => i.GetComponent<BarraEnergia>().energia < 200) >= 3, 15);
+			// Depois de cada disparo fica um so raio novo a espera na torre
+			Assert.True(UnityEngine.Object.FindObjectsOfType<Tiro>().Count(t => t.GetComponent<Rigidbody>() == null) <= 1);
 		}
 	}
 
@@ -176,6 +178,11 @@ public class TorresTestes
 			j.Rodar("click botaoEspecialTipo1.arco", "wait 1");
 			Assert.Equal(global::Torre.TorreEspecial.tipo1, Torre().especial);
 			Assert.Equal(saldo - 320, Carteira().SaldoDisponivel);
+			// Cada flecha especial que acerta envenena o inimigo uma vez
+			Func<Inimigo, int> venenos = i => i.GetComponentsInChildren<ParticulaAtachada>().Count(p => p.tipo == ParticulaAtachada.ParticulaAtachadaTipo.Veneno);
+			j.Rodar("click Start");
+			Ate(j, () => Inimigos().Any(i => venenos(i) > 0), 60);
+			Assert.Equal(1, Inimigos().Max(venenos));
 		}
 	}
 
@@ -352,11 +359,110 @@ public class TorresTestes
 			Assert.Same(a.gameObject, arco.alvo);
 			area.SendMessage("OnTriggerEnter", chefao, SendMessageOptions.RequireReceiver);
 			Assert.Same(chefao.gameObject, arco.alvo);
+			// O chefao sai do alcance e o outro inimigo, ainda dentro, volta a ser o alvo
 			area.SendMessage("OnTriggerExit", chefao, SendMessageOptions.RequireReceiver);
+			Assert.Same(a.gameObject, arco.alvo);
 			area.SendMessage("OnTriggerExit", a, SendMessageOptions.RequireReceiver);
 			Assert.Null(arco.alvo);
 			area.SendMessage("OnTriggerEnter", invisivel, SendMessageOptions.RequireReceiver);
 			Assert.Null(arco.alvo);
+		}
+	}
+
+	[Fact]
+	public void AlvosDaTorreDeVariosAlvosEDoGelo()
+	{
+		// O raio mira tres inimigos; o segundo sai do alcance e deixa de ser alvo
+		using (Jogada j = FaseComTorre("raio", "arvore4", 50))
+		{
+			Torre raio = Torre();
+			Collider a = Falso("a", "Inimigo"), b = Falso("b", "Inimigo"), c = Falso("c", "Inimigo");
+			foreach (Collider x in new[] { a, b, c })
+				raio.area.SendMessage("OnTriggerEnter", x, SendMessageOptions.RequireReceiver);
+			Assert.True(raio.alvo2 == b.gameObject && raio.alvo3 == c.gameObject);
+			raio.area.SendMessage("OnTriggerExit", b, SendMessageOptions.RequireReceiver);
+			Assert.Null(raio.alvo2);
+			Assert.Same(c.gameObject, raio.alvo3);
+		}
+		// O gelo fica com o seu alvo quando outro entra, e mira e atira no chefao, que nao tem Inimigo
+		using (Jogada j = FaseComTorre("gelo", "arvore4"))
+		{
+			Torre gelo = Torre();
+			Collider a = Falso("a", "Inimigo"), b = Falso("b", "Inimigo"), chefao = Falso("chefao", "Chefao");
+			chefao.GetComponent<Chefao>().modelo = chefao.gameObject;
+			gelo.area.SendMessage("OnTriggerEnter", a, SendMessageOptions.RequireReceiver);
+			gelo.area.SendMessage("OnTriggerEnter", b, SendMessageOptions.RequireReceiver);
+			Assert.Same(a.gameObject, gelo.alvo);
+			int inicio = j.Impresso.Length;
+			gelo.area.SendMessage("OnTriggerEnter", chefao, SendMessageOptions.RequireReceiver);
+			Assert.Same(chefao.gameObject, gelo.alvo);
+			j.Rodar("wait 5");
+			Assert.DoesNotContain("exception", j.Impresso.Substring(inicio));
+		}
+	}
+
+	[Fact]
+	public void OEspecial1DoGeloAtiraDosSeusTresEmpties()
+	{
+		using (Jogada j = FaseComTorre("gelo", "arvore1"))
+		{
+			Torre gelo = Torre();
+			gelo.aumentarNivel();
+			gelo.aumentarNivel();
+			gelo.liberarEspecial(global::Torre.TorreEspecial.tipo1);
+			Estruturas.TiroEstruturaComum tiro = gelo.Atual.tiro;
+			foreach (GameObject empty in new[] { tiro.tiro0.empty, tiro.tiro1.empty, tiro.tiro2.empty })
+				Assert.Same(empty, empty.GetComponentInChildren<Tiro>().empty);
+		}
+	}
+
+	[Fact]
+	public void TorreCongeladaVoltaAoBrancoAoDescongelar()
+	{
+		using (Jogada j = FaseComTorre("arco", "arvore4"))
+		{
+			Torre arco = Torre();
+			Renderer r = arco.area.GetComponent<Renderer>();
+			arco.Congelar(Inimigo.InimigoTipo.MelecaDentuca, Color.green);
+			Assert.Equal(Color.green, r.material.color);
+			// Os 20 s congelada contam depois de ela terminar de nascer; entao volta ao branco
+			j.Rodar("wait 25");
+			Assert.False(arco.congelada);
+			Assert.Equal(Color.white, r.material.color);
+		}
+	}
+
+	[Fact]
+	public void EscapeFechaOMenuDaTorre()
+	{
+		using (Jogada j = FaseComTorre("arco", "arvore4"))
+		{
+			j.Rodar("pick arvore3", "wait 3", "pick Torre-1", "wait 3", "pick Torre-1", "wait 0.3");
+			Assert.True(j.Desenhou("Button", "contextMenuSell"));
+			j.Rodar("key Escape", "wait 0.1");
+			Assert.False(j.Desenhou("Button", "contextMenuSell"));
+			// Fechado como pelos seus botoes: um clique depois nao o reabre
+			Assert.False(GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<TorreContextMenu>().enabled);
+			Assert.True(GameObject.FindGameObjectWithTag("Bruxinha").GetComponent<Bruxinha>().controlavel);
+		}
+	}
+
+	[Fact]
+	public void MorteiroDoTiroSaiDeOndeOTiroEsta()
+	{
+		using (Jogada j = FaseComTorre("arco", "arvore4"))
+		{
+			GameObject alvo = new GameObject("alvo");
+			alvo.transform.position = new Vector3(6, 0, 3);
+			GameObject g = new GameObject("morteiro");
+			g.transform.position = new Vector3(3, 1.5f, 3);
+			Tiro tiro = g.AddComponent<Tiro>();
+			tiro.trajetoria = Tiro.TiroTrajetoria.Morteiro;
+			tiro.velocidade = 8;
+			tiro.alvo = alvo;
+			tiro.Ativar();
+			j.Rodar("wait 0.1");
+			Assert.InRange(Vector2.Distance(new Vector2(g.transform.position.x, g.transform.position.z), new Vector2(3, 3)), 0, 1);
 		}
 	}
 }
