@@ -139,7 +139,10 @@ public static partial class Cenas
 		b.particulaImpacto = Particula("particulaImpacto");
 		b.particulaExplodir = Particula("particulaExplodir");
 		Caixa(castelo, Vector3.zero, new Vector3(2, 1.2f, 2), true);
-		Arte.Filho(castelo, "castelo", Vector3.zero).tag = "Modelo";
+		GameObject modelo = Arte.Filho(castelo, "castelo", Vector3.zero);
+		modelo.tag = "Modelo";
+		// A Base tinge de vermelho o que ela desenha quando e atingida
+		modelo.AddComponent<MeshRenderer>();
 		GameObject ruina = Arte.Filho(castelo, "ruina", Vector3.zero);
 		ruina.tag = "SubModelo";
 		ruina.SetActive(false);

@@ -29,6 +29,8 @@ public class Base : MonoBehaviour {
 	
 	
 	void Awake() {
+		renders.AddRange(GetComponentsInChildren<Renderer>());
+		
 		// HORARIO DO MUNDO
 		if(GameObject.FindGameObjectWithTag("MundoAtual") != null) {
 			switch (GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<MundoAtual>().horario) {
@@ -157,7 +159,8 @@ public class Base : MonoBehaviour {
 	private IEnumerator resetarCor() {
 		yield return new WaitForSeconds(2.5f);
 		foreach (Renderer r in renders) {
-			r.material.color = Color.white;
+			// The intact model is gone once the base has fallen.
+			if (r != null) r.material.color = Color.white;
 		}
 		yield return null;
 	}

@@ -76,7 +76,7 @@ public class CaminhoSeguidor : MonoBehaviour {
 			if (fatorLateral > 0) {
 				direction += Vector3.right*(fatorLateral);
 			} else {
-				direction += Vector3.left*(fatorLateral);
+				direction += Vector3.left*(-fatorLateral);
 			}
 		}
 
@@ -217,7 +217,7 @@ public class CaminhoSeguidor : MonoBehaviour {
 	}
 	
 	public void Reiniciar() {
-		alvo = caminho;
+		alvo = caminho.GetComponent<Caminho>().primeiro;
 		chegouFim = false;
 	}
 	
@@ -254,7 +254,7 @@ public class CaminhoSeguidor : MonoBehaviour {
 					Debug.Log("Distancia de " + gameObject.name + " para " + alvo.name + " eh de " + Vector3.Distance(gameObject.transform.position,alvo.transform.position));
 					Debug.Log(gameObject.name + " iria voltar para " + alvo.name + " , mas eh melhor recalibrar pois ia ficar muito perto");
 					alvo = EncontrarAnteriorAnterior;
-					Debug.Log("Distancia de " + gameObject.name + " para " + alvo.name + " eh de " + Vector3.Distance(gameObject.transform.position,alvo.transform.position));
+					if (alvo != null) Debug.Log("Distancia de " + gameObject.name + " para " + alvo.name + " eh de " + Vector3.Distance(gameObject.transform.position,alvo.transform.position));
 				}
 			}
 		} else {

@@ -22,7 +22,9 @@ public class Carteira : MonoBehaviour {
 					}
 				}
 				
-				saldo = Funcoes.recalcularPercentual(GameObject.FindGameObjectWithTag("Jogo").GetComponent<Jogo>().mundoAtual.saldoInicial, percentual);
+				if (GameObject.FindGameObjectWithTag("Jogo").GetComponent<Jogo>().mundoAtual != null) {
+					saldo = Funcoes.recalcularPercentual(GameObject.FindGameObjectWithTag("Jogo").GetComponent<Jogo>().mundoAtual.saldoInicial, percentual);
+				}
 			} else {
 				Debug.LogError("Carteira nao tem saldo pois nao achei o objeto Jogo");
 				saldo = 0;

@@ -6,7 +6,7 @@ public class Hud : MonoBehaviour
 	private Texture2D barraEnergiaFundo;
 	private Texture2D barraEnergiaFrente;
 	public Color corFrente = Color.green;
-	public Color corFundo = new Color(165, 165, 165);
+	public Color corFundo = new Color(165 / 255f, 165 / 255f, 165 / 255f);
 
 	public Texture2D tela;
 	public Texture2D botaoEspecial1;
@@ -136,6 +136,7 @@ public class Hud : MonoBehaviour
 		}
 
 		guiSkin.label.fontSize = 11;
+		guiSkin.label.normal.textColor = (GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<MundoAtual>().pocoesColetadas >= GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<AtaqueEspecial>().CustoEspecial2) ? Color.white : Color.gray;
 		
 		GUI.DrawTexture(new Rect(Screen.width - (Constantes.IconeLargura * 1), Screen.height - (Constantes.IconeDimensao), Constantes.IconeLargura, Constantes.IconeDimensao), fundoPocao);
 		GUI.DrawTexture(new Rect(Screen.width - (Constantes.IconeLargura * 1), Screen.height - (Constantes.IconeDimensao), Constantes.IconeDimensao, Constantes.IconeDimensao), iconePocao);
@@ -158,21 +159,27 @@ public class Hud : MonoBehaviour
 			if( screpos.y > Screen.height )
 			{
 				screpos.y = Screen.height;
-				screpos.x = ( Screen.height - middleH )/slope;
+				screpos.x = ( Screen.height - middleH )/slope + middleW;
 			}
 			else if ( screpos.y < 0 )
 			{
 				screpos.y = size;
-				screpos.x = -middleH/slope;
+				screpos.x = -middleH/slope + middleW;
 			}
 			else if ( screpos.x > Screen.width )
 			{
 				screpos.x = Screen.width - size;
-				screpos.y = slope * screpos.x + middleH;
+				screpos.y = slope * ( screpos.x - middleW ) + middleH;
+			}
+			else if ( screpos.x < 0 )
+			{
+				screpos.x = 0;
+				screpos.y = middleH - slope * middleW;
 			}
 			else
 			{
-				screpos.x = 0;
+				// na tela: sem seta
+				continue;
 			}
 
 			Rect r = new Rect( screpos.x, Screen.height - screpos.y, size, size );
@@ -190,21 +197,27 @@ public class Hud : MonoBehaviour
 			if( screpos.y > Screen.height )
 			{
 				screpos.y = Screen.height;
-				screpos.x = ( Screen.height - middleH )/slope;
+				screpos.x = ( Screen.height - middleH )/slope + middleW;
 			}
 			else if ( screpos.y < 0 )
 			{
 				screpos.y = size;
-				screpos.x = -middleH/slope;
+				screpos.x = -middleH/slope + middleW;
 			}
 			else if ( screpos.x > Screen.width )
 			{
 				screpos.x = Screen.width - size;
-				screpos.y = slope * screpos.x + middleH;
+				screpos.y = slope * ( screpos.x - middleW ) + middleH;
+			}
+			else if ( screpos.x < 0 )
+			{
+				screpos.x = 0;
+				screpos.y = middleH - slope * middleW;
 			}
 			else
 			{
-				screpos.x = 0;
+				// na tela: sem seta
+				continue;
 			}
 
 			Rect r = new Rect( screpos.x, Screen.height - screpos.y, size, size );
@@ -222,21 +235,27 @@ public class Hud : MonoBehaviour
 			if( screpos.y > Screen.height )
 			{
 				screpos.y = Screen.height;
-				screpos.x = ( Screen.height - middleH )/slope;
+				screpos.x = ( Screen.height - middleH )/slope + middleW;
 			}
 			else if ( screpos.y < 0 )
 			{
 				screpos.y = size;
-				screpos.x = -middleH/slope;
+				screpos.x = -middleH/slope + middleW;
 			}
 			else if ( screpos.x > Screen.width )
 			{
 				screpos.x = Screen.width - size;
-				screpos.y = slope * screpos.x + middleH;
+				screpos.y = slope * ( screpos.x - middleW ) + middleH;
+			}
+			else if ( screpos.x < 0 )
+			{
+				screpos.x = 0;
+				screpos.y = middleH - slope * middleW;
 			}
 			else
 			{
-				screpos.x = 0;
+				// na tela: sem seta
+				continue;
 			}
 
 			Rect r = new Rect( screpos.x, Screen.height - screpos.y, size, size );

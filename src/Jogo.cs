@@ -70,6 +70,7 @@ public class Jogo : MonoBehaviour {
 		if(Funcoes.configLer("tocarSom", 1) == 1){
 			tocarSom = true;
 		}
+		AudioListener.volume = (tocarSom?1:0);
 	}
 	
 	// Update is called once per frame

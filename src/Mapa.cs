@@ -46,13 +46,12 @@ public class Mapa : MonoBehaviour
         {
             if (m.nome == null || m.nome.Equals(string.Empty))
             {
-                // Generated names follow the mundoN pattern that EncontrarMundo looks up below;
-                // index only advances for worlds named here.
+                // Generated names follow the mundoN pattern that EncontrarMundo looks up below.
                 m.nome = "mundo" + index;
-                index++;
             }
 
-            if (m.rect.Contains(Input.mousePosition))
+            // GUI rects count y from the top, the mouse from the bottom.
+            if (m.rect.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y)))
             {
                 // The sound plays only when the hovered world changes and the source is idle, so
                 // moving within one world does not restart it.
@@ -83,6 +82,7 @@ public class Mapa : MonoBehaviour
                 if (GameObject.FindGameObjectWithTag("Jogo").GetComponent<MundoGestor>().EncontrarMundo(chave).Jogado)
                     m.liberado = true;
             }
+            index++;
         }
     }
 

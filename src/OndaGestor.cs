@@ -76,7 +76,7 @@ public class OndaGestor : MonoBehaviour
 			foreach( GameObject o in ondas )
 				if( o.GetComponent<Onda>().indice.Equals(i) )
 				{
-					o.GetComponent<Onda>().enabled = indice.Equals(0);
+					o.GetComponent<Onda>().enabled = i.Equals(0);
 					
 					// Como essa eh a primeira onda (indice 0), forcar o tempo para 1
 					if( i == 0 ) 
@@ -212,7 +212,7 @@ public class OndaGestor : MonoBehaviour
 			else
 			{
 				// Reiniciando
-				if( contadorCaminho >= 2 && ondaAtual.GetComponent<Onda>().caminhoOpcional2 == null )
+				if( (contadorCaminho >= 2 && ondaAtual.GetComponent<Onda>().caminhoOpcional2 == null) || contadorCaminho >= 3 )
 					contadorCaminho = 0;
 				
 				switch( contadorCaminho )
@@ -241,7 +241,8 @@ public class OndaGestor : MonoBehaviour
 			tempoGrupo.Aguardando = false;
 		}
 		
-		if( contadorGrupo == 0 && !tempoGrupo.Aguardando )
+		// O caminho do grupo e escolhido uma vez, quando o seu primeiro inimigo nasce
+		if( contadorGrupo == 0 && !tempoGrupo.Aguardando && tempoControle.TempoAtingido( tempoEntreInimigos ) )
 		{
 			// Se nao tem caminho opcional, sempre vai usar o principal
 			if( ondaAtual.GetComponent<Onda>().caminhoOpcional1 == null )
@@ -249,7 +250,7 @@ public class OndaGestor : MonoBehaviour
 			else
 			{
 				// Reiniciando
-				if( contadorCaminho >= 2 && ondaAtual.GetComponent<Onda>().caminhoOpcional2 == null )
+				if( (contadorCaminho >= 2 && ondaAtual.GetComponent<Onda>().caminhoOpcional2 == null) || contadorCaminho >= 3 )
 					contadorCaminho = 0;
 				
 				switch( contadorCaminho )

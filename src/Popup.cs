@@ -55,9 +55,8 @@ public class Popup : MonoBehaviour
 			this.teste = false;
 			this.Exibir();
 		}
-		// Escape calls Fechar even when the window is not shown. That still resets the time scale
-		// and messages the client.
-		if (Input.GetKeyDown(KeyCode.Escape))
+		// Escape closes the window only while it is shown.
+		if (this.ativo && Input.GetKeyDown(KeyCode.Escape))
 		{
 			this.Fechar();
 		}

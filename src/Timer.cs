@@ -23,10 +23,10 @@ public class Timer : MonoBehaviour {
             timerInterno += Time.deltaTime;
  
             // Obtém segundos do timer
-            segundosInterno = Mathf.RoundToInt(timerInterno % 60);
+            segundosInterno = (int)timerInterno;
  
             // verifica se o timer chegou ao maximo para execução
-            if(segundosInterno > this.segundos) {
+            if(segundosInterno >= this.segundos) {
 
                 timerInterno = 0;
                 segundosInterno = 0;

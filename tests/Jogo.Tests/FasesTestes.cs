@@ -34,6 +34,8 @@ public class FasesTestes
 			Assert.Equal(0f, Time.timeScale);
 			j.Rodar("click botaoFechar", "wait 0.5");
 			Assert.Equal(1f, Time.timeScale);
+			// Com o popup fechado, o Escape nao tem o que fechar
+			Assert.DoesNotContain("O popup foi fechado", j.Rodar("key Escape"));
 		}
 	}
 
@@ -70,9 +72,11 @@ public class FasesTestes
 			j.Rodar("wait 1");
 			Assert.True(inimigo.transform.position.x > x);
 			int energia = GameObject.FindGameObjectWithTag("Base").GetComponent<Base>().energia;
-			// A torre de arco derruba os primeiros lobos; o ultimo chega a base
-			j.Rodar("wait 30");
+			// A torre de arco derruba os primeiros lobos; o ultimo chega a base, que fica vermelha por 2,5 s
+			Renderer castelo = GameObject.Find("castelo").GetComponent<Renderer>();
+			Assert.True(j.Esperar(() => castelo.material.color.Equals(Color.red), 30, 0.1f));
 			Assert.True(GameObject.FindGameObjectWithTag("Base").GetComponent<Base>().energia < energia);
+			Assert.True(j.Esperar(() => castelo.material.color.Equals(Color.white), 3, 0.1f));
 			Assert.True(Carteira().SaldoDisponivel > 250);
 		}
 	}
@@ -189,6 +193,115 @@ public class FasesTestes
 			Assert.True(Mundo(0).Jogado && Mundo(1).Jogado && Mundo(2).Jogado);
 			Assert.DoesNotContain("exception", j.Impresso);
 			Assert.DoesNotContain("error:", j.Impresso);
+		}
+	}
+
+	// Pontos na tela da camera do exemplo: 10 pixels por unidade em volta dela, y de baixo para cima
+	private static Vector2 NaTela(Vector3 p)
+	{
+		Vector3 c = Camera.main.transform.position;
+		return new Vector2(400 + (p.x - c.x) * 10, 300 + (p.z - c.z) * 10);
+	}
+
+	[Fact]
+	public void HudSoApontaOQueEstaForaDaTela()
+	{
+		using (Jogada j = new Jogada())
+		{
+			j.Rodar(abrirMundo0);
+			j.Rodar(construirArco);
+			j.Rodar("click botaoFechar");
+			// O primeiro lobo morre perto da torre e deixa moedas e a pocao, tudo a vista
+			Assert.True(j.Esperar(() => GameObject.FindGameObjectWithTag("Pocao") != null, 30, 0.1f));
+			Assert.NotNull(GameObject.FindGameObjectWithTag("Moeda"));
+			Assert.NotNull(GameObject.FindGameObjectWithTag("Inimigo"));
+			Assert.False(j.Desenhou("DrawTexture", "setasInimigos") || j.Desenhou("DrawTexture", "setasMoeda") || j.Desenhou("DrawTexture", "setasPocao"));
+
+			// Fora da tela, a direita e acima do centro: a seta fica na borda direita, na reta do centro ate ele
+			GameObject pocao = GameObject.FindGameObjectWithTag("Pocao");
+			pocao.transform.position = Camera.main.transform.position + new Vector3(60, 0, 10);
+			j.Rodar("wait 0.04");
+			Vector2 p = NaTela(pocao.transform.position);
+			float y = (p.y - 300) / (p.x - 400) * (784 - 400) + 300;
+			GuiRecord seta = Host.Gui.Single(r => r.Text == "setasPocao");
+			Assert.Equal(784, seta.Rect.x, 1);
+			Assert.Equal(600 - y, seta.Rect.y, 1);
+		}
+	}
+
+	[Fact]
+	public void SeguidorDoCaminhoDesviaParaOLadoDoSeuFator()
+	{
+		using (Jogada j = new Jogada())
+		{
+			j.Rodar(abrirMundo0);
+			GameObject caminho = GameObject.Find("caminho1");
+			CaminhoSeguidor[] seguidores = new CaminhoSeguidor[2];
+			for (int i = 0; i < 2; i++)
+			{
+				seguidores[i] = new GameObject("seguidor" + i).AddComponent<CaminhoSeguidor>();
+				seguidores[i].transform.position = caminho.transform.position;
+				seguidores[i].caminho = caminho;
+				seguidores[i].fatorLateral = i == 0 ? 4 : -4;
+				seguidores[i].enabled = true;
+			}
+			j.Rodar("click botaoFechar", "wait 2");
+			// O caminho vai para +x, um pouco para -z: o fator positivo puxa para a direita (+x) e endireita
+			// o rumo, o negativo puxa para a esquerda e o desvia mais para -z
+			Assert.True(seguidores[1].transform.position.z < seguidores[0].transform.position.z - 0.2f);
+		}
+	}
+
+	// Os caminhos que os inimigos da primeira onda do mundo1 tomaram, na ordem em que nasceram
+	private static string[] CaminhosDaOnda(Jogada j, Action<Onda> ajustar, int quantidade)
+	{
+		j.Rodar("wait 1", "click menuJogar", "wait 1");
+		Mundo(1).liberado = true;
+		j.Rodar("wait 0.1", "click marcador#2", "wait 2", "click botaoFechar", "wait 0.5");
+		Onda onda = GameObject.Find("onda-prefab-0").GetComponent<Onda>();
+		ajustar(onda);
+		onda.quantidadeInimigos = quantidade;
+		string[] caminhos = new string[quantidade];
+		j.Rodar("click Start");
+		Assert.True(j.Esperar(() =>
+		{
+			foreach (GameObject g in GameObject.FindGameObjectsWithTag("Inimigo"))
+			{
+				int i = int.Parse(g.name.Substring(g.name.LastIndexOf('-') + 1));
+				if (g.name.StartsWith("z-Onda-0-") && caminhos[i] == null)
+					caminhos[i] = g.GetComponent<CaminhoSeguidor>().caminho.name;
+			}
+			return caminhos.All(c => c != null);
+		}, 40, 0.1f));
+		return caminhos;
+	}
+
+	[Fact]
+	public void OndaRevezaOsCaminhosPorInimigoEPorGrupo()
+	{
+		// Em fila, pelos tres caminhos e de volta ao primeiro
+		using (Jogada j = new Jogada())
+		{
+			string[] caminhos = CaminhosDaOnda(j, o =>
+			{
+				o.caminhoOpcional1 = GameObject.Find("caminho2");
+				o.caminhoOpcional2 = GameObject.Find("caminho1");
+				o.tempoEntreInimigos = 1;
+			}, 5);
+			Assert.Equal(new[] { "caminho1", "caminho2", "caminho1", "caminho1", "caminho2" }, caminhos);
+		}
+		// Em grupos, um caminho por grupo, mesmo quando o primeiro inimigo do grupo demora a nascer
+		using (Jogada j = new Jogada())
+		{
+			string[] caminhos = CaminhosDaOnda(j, o =>
+			{
+				o.caminhoOpcional1 = GameObject.Find("caminho2");
+				o.disposicao = Onda.OndaDisposicaoTipo.Grupo;
+				o.quantidadePorGrupo = 2;
+				o.tempoEntreGrupos = 1;
+				o.tempoEntreInimigos = 2;
+			}, 6);
+			Assert.Equal(new[] { "caminho1", "caminho1", "caminho2", "caminho2", "caminho1", "caminho1" }, caminhos);
 		}
 	}
 }

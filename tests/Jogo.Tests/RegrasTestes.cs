@@ -53,4 +53,25 @@ public class RegrasTestes
 			Assert.False(t.TempoAtingido(1));
 		}
 	}
+
+	[Fact]
+	public void TimerDisparaAoCompletarOsSegundosMesmoAcimaDeUmMinuto()
+	{
+		using (Jogada j = new Jogada("loja"))
+		{
+			Timer timer = new GameObject("timer").AddComponent<Timer>();
+			int disparos = 0;
+			timer.OnTimer += () => disparos++;
+			timer.segundos = 1;
+			for (int i = 0; i < 28; i++)
+				Host.Frame();
+			Assert.Equal(0, disparos);
+			for (int i = 0; i < 4; i++)
+				Host.Frame();
+			Assert.Equal(1, disparos);
+			timer.segundos = 60;
+			j.Rodar("wait 61");
+			Assert.Equal(2, disparos);
+		}
+	}
 }

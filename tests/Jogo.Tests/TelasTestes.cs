@@ -46,7 +46,8 @@ public class TelasTestes
 		}
 		using (Jogada j = new Jogada(prefs: prefs))
 		{
-			j.Rodar("wait 1", "click botaoConfig");
+			// Mudo desde o inicio: a musica do menu nao se ouve
+			Assert.DoesNotContain("audio:", j.Rodar("wait 1", "click botaoConfig"));
 			Assert.True(j.Desenhou("Button", "botaoJogoSomDesligado"));
 			j.Rodar("click botaoJogoSomDesligado");
 			Assert.Contains("tocarSom=1", File.ReadAllText(prefs));
@@ -73,6 +74,11 @@ public class TelasTestes
 			Assert.Equal(2, Host.Gui.Count(r => r.Kind == "Label" && r.Text == "travado"));
 			j.Rodar("click travado", "wait 1");
 			Assert.Equal("mapa", Application.loadedLevelName);
+			// O mapa libera o mundo seguinte ao que foi jogado, e so esse
+			Estruturas.Mundo[] mundos = GameObject.FindGameObjectWithTag("Jogo").GetComponent<MundoGestor>().mundos;
+			mundos[0].Jogado = true;
+			j.Rodar("wait 0.1");
+			Assert.True(mundos[1].liberado && !mundos[2].liberado);
 		}
 	}
 
