@@ -98,10 +98,7 @@ public static partial class Cenas
 		torres.geladaoPrefab = PrefabSoldado("geladao");
 		ParticulasGestor particulas = Arte.Com<ParticulasGestor>(mundo);
 		particulas.onomatopeias = new Estruturas.ParticulasGestorOnamotopeias { banf = Particula("banf"), kboom = Particula("kboom") };
-		// O chefao destroi o chaoInvocando2 ao morrer (Chefao.Destruir): esse fica na cena, nao e prefab
-		GameObject chaoInvocando2 = Novo("chaoInvocando2", "Untagged");
-		chaoInvocando2.AddComponent<ParticleSystem>();
-		particulas.chao = new Estruturas.ParticulasGestorChao { chaoCurando = Particula("chaoCurando"), chaoInvocando = Particula("chaoInvocando"), chaoInvocando2 = chaoInvocando2 };
+		particulas.chao = new Estruturas.ParticulasGestorChao { chaoCurando = Particula("chaoCurando"), chaoInvocando = Particula("chaoInvocando"), chaoInvocando2 = Particula("chaoInvocando2") };
 		particulas.genericas = new Estruturas.ParticulasGestorGenericas { inimigoAcelerando = Particula("inimigoAcelerando"), inimigoMorrer = Particula("inimigoMorrer") };
 		particulas.inimigo = new Estruturas.ParticulasInimigoTiro { demonita = Particula("demonita") };
 		particulas.chefaoEfeito = new Estruturas.ParticulasChefaoEfeito { zatoraInvocando = Particula("zatoraInvocando") };

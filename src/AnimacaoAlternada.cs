@@ -27,11 +27,10 @@ public class AnimacaoAlternada : MonoBehaviour {
 		}
 		
 		timer += Time.deltaTime;
-		// Because of the rounding, the swap happens once the timer reaches about 5.5 seconds, and
-		// the timer then restarts from zero.
 		segundos = Mathf.RoundToInt(timer % 60);
 		
-		if (segundos > 5){
+		// The playing animation lasts its item's tempoDuracao; the timer then restarts from zero.
+		if (timer >= (indiceAtual==1 ? animacao1 : animacao2).tempoDuracao){
 			timer = 0;
 			Trocar();
 		}

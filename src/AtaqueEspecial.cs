@@ -113,7 +113,7 @@ public class AtaqueEspecial : MonoBehaviour {
 		segundosAdicionais = 5;
 		
 		//verificar se esse poder foi comprado na loja e aumentar tempo de congeladmento
-		if(GameObject.FindGameObjectWithTag("Jogo").GetComponent<Loja>() != null)
+		if(GameObject.FindGameObjectWithTag("Jogo") != null && GameObject.FindGameObjectWithTag("Jogo").GetComponent<Loja>() != null)
 		{   
 			if(GameObject.FindGameObjectWithTag("Jogo").GetComponent<Loja>().Comprado(13))
 			{
@@ -141,7 +141,9 @@ public class AtaqueEspecial : MonoBehaviour {
 			i.GetComponent<Chefao>().Congelar(this.duracaoGelo + segundosAdicionais);
 		}
 		
-		// Clears the overlay after the same number of seconds the enemies were frozen for.
+		// Clears the overlay after the same number of seconds the enemies were frozen for; a new
+		// storm restarts that wait.
+		CancelInvoke("desligarEfeitoGelo");
 		Invoke("desligarEfeitoGelo", this.duracaoGelo + segundosAdicionais);
 	}
 	

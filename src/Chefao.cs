@@ -37,11 +37,12 @@ public class Chefao : MonoBehaviour
 	private bool congelado;
 	private bool congelarParticulas;
 	private bool congelarCaminhoSeguidor;
-	private float tempocongelado;
+	private float tempocongelado = 1;
 
 	private int tempoEspera;
 	private GameObject particulasNascimento;
 	private GameObject particulasChaoInvocando;
+	private GameObject particulasChaoInvocandoInstancia;
 
 	private int nascimentoIndice = 0;
 	private bool ataqueInvocado;
@@ -337,6 +338,7 @@ public class Chefao : MonoBehaviour
 		}
 
 		GameObject pem = (GameObject)Instantiate(particulasChaoInvocando, GetComponent<CaminhoSeguidor>().EncontrarMaisPerto.transform.position, new Quaternion());
+		particulasChaoInvocandoInstancia = pem;
 		pem.transform.position = Funcoes.ChaoParaParticulas(pem);
 
 		nascimentoIndice = 0;
@@ -422,6 +424,7 @@ public class Chefao : MonoBehaviour
 			modelo.GetComponent<Animation>().Stop();
 		}
 
+		Destroy(cubogelo);
 		cubogelo = (GameObject)Instantiate(GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<MundoAtual>().modeloImpacto.gelo, modelo.transform.position, gameObject.transform.localRotation);
 		cubogelo.transform.localScale = modelo.transform.localScale + new Vector3(1, 1, 1);
 		cubogelo.name = "z-cubogelo-" + name;
@@ -474,9 +477,9 @@ public class Chefao : MonoBehaviour
 	{
 		destruido = true;
 		
-		if (particulasChaoInvocando != null)
+		if (particulasChaoInvocandoInstancia != null)
 		{
-			Destroy(particulasChaoInvocando);
+			Destroy(particulasChaoInvocandoInstancia);
 		}
 
 		GameObject[] inimigos = GameObject.FindGameObjectsWithTag("Inimigo");

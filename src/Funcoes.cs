@@ -162,6 +162,8 @@ public class Funcoes
         {
             foreach (Renderer rr in g.GetComponentsInChildren<Renderer>())
             {
+                // the first MeshRenderer was already changed above
+                if (rr == g.GetComponentInChildren<MeshRenderer>()) continue;
                 Color ccor=rr.renderer.material.color;
                 ccor.a -= f;
                 rr.renderer.material.color = ccor;
@@ -184,6 +186,8 @@ public class Funcoes
         {
             foreach (Renderer rr in g.GetComponentsInChildren<Renderer>())
             {
+                // the first MeshRenderer was already changed above
+                if (rr == g.GetComponentInChildren<MeshRenderer>()) continue;
                 Color ccor = rr.renderer.material.color;
                 ccor.a += f;
                 rr.renderer.material.color = ccor;
@@ -351,7 +355,7 @@ public class Funcoes
 
     public static void VelocidadeAnimacao(GameObject modelo, string frame, float velocidade)
     {
-        if (modelo.GetComponent<Animation>()[frame] != null)
+        if (modelo.GetComponent<Animation>() != null && modelo.GetComponent<Animation>()[frame] != null)
         {
             modelo.GetComponent<Animation>()[frame].speed = velocidade;
         }

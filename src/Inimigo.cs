@@ -1287,7 +1287,7 @@ public class Inimigo : MonoBehaviour
 						return InimigoResistencia.Nenhuma;
 					default:
 						Debug.Log("Nao ha resistencia definida para " + tipo + " para a particula atachada do tipo " + p);
-						return InimigoResistencia.Baixa;
+						return InimigoResistencia.Nenhuma;
 				}
 			default:
 				Debug.Log("Nao ha resistencia definida para " + tipo + " para a particula atachada do tipo " + p);
@@ -1474,6 +1474,7 @@ public class Inimigo : MonoBehaviour
 			modelo.GetComponent<Animation>().Stop();
 		}
 		
+		Destroy(cubogelo);
 		cubogelo = (GameObject)Instantiate(GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<MundoAtual>().modeloImpacto.gelo, modelo.transform.position, gameObject.transform.localRotation);
 		cubogelo.transform.localScale = modelo.transform.localScale + new Vector3(1f, 1f, 1f);
 		cubogelo.name = "z-cubogelo-" + name; 
@@ -1641,8 +1642,8 @@ public class Inimigo : MonoBehaviour
 
 		if (somMorrer != null)
 		{
-			this.GetComponent<AudioSource>().clip = somMorrer;
-			this.GetComponent<AudioSource>().Play();
+			// O inimigo e destruido logo abaixo: o som toca num objeto proprio
+			AudioSource.PlayClipAtPoint(somMorrer, transform.position);
 		}
 
 		renders = null;

@@ -18,9 +18,14 @@ public class Meteoro : MonoBehaviour
     public GameObject mesh;
     public GameObject particulaRastro;
     public AudioClip somDescendo;
+    private bool colidiu;
 
     private void OnCollisionEnter(Collision collision)
     {
+        // Only the first impact counts, though the meteor may still touch the ground or another
+        // body; the meteors of one storm touching each other as they fall is no impact.
+        if (colidiu || collision.gameObject.GetComponent<Meteoro>() != null) return;
+        colidiu = true;
         GameObject alvo = null;
 
         // Desativa o mesh e a particula do rastro
@@ -91,7 +96,7 @@ public class Meteoro : MonoBehaviour
                 // Only enemies whose localizacao is Terra are hit, so others nearby are skipped.
                 if (distancia <= 1.5f && g.GetComponent<Inimigo>().localizacao == Inimigo.InimigoLocalizacao.Terra)
                 {
-                    // Bands: up to 0.5 gives full damage, 0.6 to 1 gives half, and anything else
+                    // Bands: up to 0.5 gives full damage, above 0.5 to 1 gives half, and anything else
                     // up to 1.5 gives a quarter; integer division turns 25 into 12 and 6.
                     if (distancia <= 0.5f)
                     {
@@ -99,7 +104,7 @@ public class Meteoro : MonoBehaviour
                         // cannon damage, while bosses below receive the raw band value.
                         g.GetComponent<Inimigo>().Dano(g.GetComponent<Inimigo>().DanoCorrigido(Torre.TorreTipo.canhao, dano));
                     }
-                    else if (distancia >= 0.6 && distancia <= 1f)
+                    else if (distancia > 0.5f && distancia <= 1f)
                     {
                         g.GetComponent<Inimigo>().Dano(g.GetComponent<Inimigo>().DanoCorrigido(Torre.TorreTipo.canhao, dano / 2));
                     }
@@ -119,7 +124,7 @@ public class Meteoro : MonoBehaviour
                     {
                         g.GetComponent<Chefao>().Dano(dano);
                     }
-                    else if (distancia >= 0.6 && distancia <= 1f)
+                    else if (distancia > 0.5f && distancia <= 1f)
                     {
                         g.GetComponent<Chefao>().Dano(dano / 2);
                     }

@@ -1,7 +1,7 @@
 /*
  * A temporary slow-down added as a component. On Start it scales the CaminhoSeguidor speed and
  * every animation state's speed to percentual percent of their current values, saving the
- * originals. Update counts elapsed time. Once the rounded seconds reach tempoDuracao, it puts the
+ * originals. Update counts elapsed time. Once the whole seconds reach tempoDuracao, it puts the
  * saved speeds back and removes only this component.
  */
 using System;
@@ -38,9 +38,8 @@ public class RedutorVelocidade : MonoBehaviour
 	private void Update()
 	{
 		this.timerDuracao += Time.deltaTime;
-		// The time is rounded, so with tempoDuracao 1 a timer of 0.6 s already rounds to 1 and
-		// ends the effect.
-		this.segundosDuracao = Mathf.RoundToInt(this.timerDuracao % 60f);
+		// Whole seconds elapsed, so with tempoDuracao 1 the effect ends once a full second has passed.
+		this.segundosDuracao = (int)this.timerDuracao;
 		if (this.segundosDuracao >= this.tempoDuracao)
 		{
 			base.gameObject.GetComponent<CaminhoSeguidor>().velocidade = this.velocidadeOriginalCaminhoSeguidor;

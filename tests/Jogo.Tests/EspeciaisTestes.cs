@@ -52,6 +52,8 @@ public class EspeciaisTestes
 			Assert.Equal(GameObject.FindGameObjectsWithTag("Inimigo").Length, Host.SceneObjects.Count(g => g.name == "meteoro(Clone)"));
 			j.Rodar("wait 2");
 			Assert.Contains(alvos, i => i == null || Energia(i) < antes[Array.IndexOf(alvos, i)]);
+			// O dano de 25 sobe 5% so no primeiro impacto, mesmo que o meteoro ainda toque o chao depois
+			Assert.All(UnityEngine.Object.FindObjectsOfType<Meteoro>(), m => Assert.Equal(26, m.dano));
 
 			j.Rodar("click botaoEspecial2", "wait 0.5");
 			Assert.True(j.Desenhou("Label", "38") && j.Desenhou("DrawTexture", "EfeitoGelo"));
@@ -118,6 +120,9 @@ public class EspeciaisTestes
 			chefao.Dano(300);
 			Assert.True(j.Esperar(() => j.Desenhou("DrawTexture", "placarFundo"), 10));
 			Assert.Equal(1, MundoAtual().GetComponent<MundoAtual>().chefoesMortos);
+			// Ao morrer ele leva a particula de chao que criou ao invocar, e nao o prefab dela
+			Assert.DoesNotContain(Host.SceneObjects, g => g.name == "chaoInvocando2(Clone)");
+			Assert.DoesNotContain("error: Destroying assets", j.Impresso);
 		}
 	}
 
@@ -224,6 +229,52 @@ public class EspeciaisTestes
 			Inimigos(Inimigo.InimigoTipo.MelecaDentuca).First(i => Vector3.Distance(i.transform.position, torre.transform.position) < 1.3f).Dano(1000);
 			j.Rodar("wait 0.5");
 			Assert.True(torre.congelada);
+		}
+	}
+
+	[Fact]
+	public void CampoDeForcaAtingidoFicaMaisTransparente()
+	{
+		using (Jogada j = new Jogada("zInimigo"))
+		{
+			GameObject g = new GameObject("campo");
+			Renderer r = g.AddComponent<MeshRenderer>();
+			g.AddComponent<CampoForca>().Dano(10);
+			Assert.Equal(0.9f, r.material.color.a, 3);
+		}
+	}
+
+	[Fact]
+	public void TeleporteParaTrasJuntoAoInicioDoCaminho()
+	{
+		using (Jogada j = new Jogada())
+		{
+			j.Rodar("wait 1", "click menuJogar", "wait 1");
+			GameObject.FindGameObjectWithTag("Jogo").GetComponent<MundoGestor>().mundos[1].liberado = true;
+			j.Rodar("wait 0.1", "click marcador#2", "wait 2", "click botaoFechar", "wait 0.5", "click Start");
+			// Recem-nascido, a menos de 1 do primeiro no e sem no antes dele: nao ha para onde voltar
+			Assert.True(j.Esperar(() => GameObject.FindGameObjectWithTag("Inimigo") != null, 15, 0.1f));
+			GameObject.FindGameObjectWithTag("Inimigo").AddComponent<Teleportador>().direcao = Teleportador.TeleportadorDirecao.Tras;
+			string saida = j.Rodar("wait 0.5");
+			Assert.Contains("Nao foi possivel forcar o no 'Tras'", saida);
+			Assert.DoesNotContain("exception", saida);
+		}
+	}
+
+	[Fact]
+	public void AnimacaoAlternadaDuraOTempoDeCadaItem()
+	{
+		using (Jogada j = new Jogada("zInimigo"))
+		{
+			GameObject g = new GameObject("voador");
+			Animation animacao = g.AddComponent<Animation>();
+			AnimacaoAlternada alternada = g.AddComponent<AnimacaoAlternada>();
+			alternada.animacao1.Setup("andando", 2);
+			alternada.animacao2.Setup("planando", 1);
+			j.Rodar("wait 2.1");
+			Assert.True(animacao.IsPlaying("planando"));
+			j.Rodar("wait 1");
+			Assert.True(animacao.IsPlaying("andando"));
 		}
 	}
 }
