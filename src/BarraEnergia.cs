@@ -193,8 +193,11 @@ public class BarraEnergia : MonoBehaviour
  
     public void atualizarCor()
     {
-        // Each call allocates three new 1x1 textures; Apply uploads the pixel so that
-        // GUI.DrawTexture shows the colour.
+        // Each call allocates three new 1x1 textures, in place of the ones from the last call;
+        // Apply uploads the pixel so that GUI.DrawTexture shows the colour.
+        Destroy(texturaBorda);
+        Destroy(texturaFundo);
+        Destroy(texturaFrente);
         texturaBorda = new Texture2D(1, 1);
         texturaBorda.SetPixel(0, 0, corBorda);
         texturaBorda.Apply();

@@ -32,6 +32,10 @@ public class CameraPadrao : MonoBehaviour {
 				rotacaoOriginal.z + Random.Range (-tremerFator, tremerFator) * .2f,
 				rotacaoOriginal.w + Random.Range (-tremerFator, tremerFator) * .2f);
 			tremerFator -= tremerVelocidade;
+			if (tremerFator <= 0) {
+				transform.position = posicaoOriginal;
+				transform.rotation = rotacaoOriginal;
+			}
 		} else {
 			if (seguirBruxinha) {
 				// segue bruxinha a distancia fixa

@@ -26,7 +26,7 @@ public class Caminho : MonoBehaviour {
 	void Awake() {
 		nos = gameObject.GetComponentsInChildren<CaminhoNo>();
 
-		if (autoAlinharChao) {
+		if (autoAlinharChao && GameObject.FindGameObjectWithTag("Chao") != null) {
 			var chao = GameObject.FindGameObjectWithTag("Chao").transform.position.y;
 			gameObject.transform.position = new Vector3(
 				gameObject.transform.position.x,

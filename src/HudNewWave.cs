@@ -27,6 +27,8 @@ public class HudNewWave : MonoBehaviour
 
 	public void exibir()
 	{
+		// Um aviso novo recomeca o efeito: o anterior nao continua a mudar o alpha
+		StopAllCoroutines();
 		pronto = true;
 		working = false;
 		esconder = false;

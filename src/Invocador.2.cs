@@ -81,7 +81,6 @@ public class Invocador : MonoBehaviour {
 				}
 				
 				for (int i = 1; i <= quantidade; ++i) {
-					contador ++;
 					Invoke("InstanciarInimigo", i * tempoEntreInimigos);
 				}
 				
@@ -102,6 +101,7 @@ public class Invocador : MonoBehaviour {
 		GameObject castInimigo = GameObject.FindGameObjectWithTag("Onda").GetComponent<Onda>().inimigo;
 		GameObject instancia = Instantiate(castInimigo, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
 		
+		contador ++;
 		instancia.name = "z-sub-inimigo-invocado-" + contador;
 		instancia.GetComponent<Inimigo>().tipo = inimigoTipo;
 		instancia.GetComponent<Inimigo>().invocado = true;

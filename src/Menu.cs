@@ -70,11 +70,12 @@ public class Menu : MonoBehaviour
             }
         }
 
-        // Atualizar runs inside OnGUI, which Unity calls once per GUI event, so the clouds can
-        // advance more than once per frame.
+        // OnGUI runs once per GUI event; the clouds advance only on the pass that draws, once a
+        // frame.
         foreach (Estruturas.Textura2DAnimada n in nuvens)
         {
-            n.Atualizar();
+            if (Event.current.type == EventType.Repaint)
+                n.Atualizar();
 
             //desenha a nuvem
             GUI.DrawTexture(new Rect(n.posicao.x, n.posicao.y, n.textura.width, n.textura.height), n.textura);

@@ -78,7 +78,10 @@ public class SeletorSeta : MonoBehaviour
 
 	private void OnMouseExit()
 	{
-		GameObject.FindGameObjectWithTag("Bruxinha").GetComponent<Bruxinha>().hover = null;
+		if (GameObject.FindGameObjectWithTag("Bruxinha") != null)
+		{
+			GameObject.FindGameObjectWithTag("Bruxinha").GetComponent<Bruxinha>().hover = null;
+		}
 		this.Esconder();
 	}
 

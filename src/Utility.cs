@@ -65,7 +65,7 @@ public class Utility : MonoBehaviour {
 							}
 						}
 						
-						if (other.gameObject.GetComponent<Inimigo>().teletransportavel) {
+						if (other.gameObject.GetComponent<Inimigo>().teletransportavel && (other.gameObject.GetComponent<Teleportador>() == null)) {
 							other.gameObject.AddComponent<Teleportador>();
 							other.gameObject.GetComponent<Teleportador>().particulaSaida = GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<MundoAtual>().particulaTeletransporte;
 							other.gameObject.GetComponent<Teleportador>().particulaChegada = GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<MundoAtual>().particulaTeletransporte;
