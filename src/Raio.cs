@@ -25,9 +25,8 @@ public class Raio : MonoBehaviour
 		array[0] = position;
 		for (int i = 1; i < this.VERTICES; i++)
 		{
-			// t = i/5 puts point 1 at 20% of the way and point 4 at 80%. Lerp clamps t, so points
-			// 5 and 6 start at the target before jitter.
-			Vector3 vector = Vector3.Lerp(position, position2, (float)i / 5f);
+			// t = i/6 spreads the points evenly along the way, point 6 on the target.
+			Vector3 vector = Vector3.Lerp(position, position2, (float)i / (this.VERTICES - 1));
 			vector.x += UnityEngine.Random.Range(num, num2);
 			vector.y += UnityEngine.Random.Range(num, num2);
 			array[i] = vector;
