@@ -59,7 +59,7 @@ public class ContextMenu : MonoBehaviour
 		}
 
 		//mostrar menu
-		// A held button opens the menu once; only trees and towers have a menu
+		// A held button does not open the menu again while one is open; only trees and towers have one
 		if (Clicou() && PodeMostrarMenu() && !GetComponent<ArvoreContextMenu>().enabled && !GetComponent<TorreContextMenu>().enabled
 			&& (tipo == selecaoTipo.arvore || tipo == selecaoTipo.torre))
 		{
