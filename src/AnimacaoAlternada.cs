@@ -13,7 +13,6 @@ public class AnimacaoAlternada : MonoBehaviour {
 	
 	private int indiceAtual = 1;
 	private float timer;
-	private int segundos;
 	
 	void Update () {
 		if(string.IsNullOrEmpty(animacao1.nome) || string.IsNullOrEmpty(animacao2.nome)){
@@ -27,7 +26,6 @@ public class AnimacaoAlternada : MonoBehaviour {
 		}
 		
 		timer += Time.deltaTime;
-		segundos = Mathf.RoundToInt(timer % 60);
 		
 		// The playing animation lasts its item's tempoDuracao; the timer then restarts from zero.
 		if (timer >= (indiceAtual==1 ? animacao1 : animacao2).tempoDuracao){
