@@ -169,7 +169,7 @@ public class TorreGestor : MonoBehaviour {
 			UnityEngine.Random.seed = index * 1000;
 			posicao += new Vector3(UnityEngine.Random.Range(-1f, 1f), 0, UnityEngine.Random.Range(-1f, 1f));
 			
-			GameObject cloneMoeda = (GameObject)GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<MundoAtual>().moeda as GameObject;
+			GameObject cloneMoeda = GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<MundoAtual>().moeda;
 			cloneMoeda = (GameObject)Instantiate (cloneMoeda, posicao, t.transform.rotation);
 			cloneMoeda.name = "w-moeda-" + index + "-" + t.name;
 			
