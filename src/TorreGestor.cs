@@ -128,7 +128,7 @@ public class TorreGestor : MonoBehaviour {
 			return;
 		}
 
-		if(tipo == 0){
+		if(tipo == Torre.TorreTipo._invalido){
 			Debug.LogError("Tipo invalido de torre para ser criado !");
 			return;
 		}
