@@ -791,9 +791,9 @@ public class Torre : MonoBehaviour
 
     private bool OlharEstaAlinhado()
     {
-        float MIN_DISTANCE = 45;
+        float anguloMaximo = 45;
         float angle = Vector3.Angle(Atual.modelo.transform.forward, alvo.transform.position - Atual.modelo.transform.position);
-        if (angle > MIN_DISTANCE)
+        if (angle > anguloMaximo)
             return false;
 
         return true;
@@ -1319,7 +1319,7 @@ public class Torre : MonoBehaviour
             return;
         }
 
-        Quaternion euler = new Quaternion();
+        Quaternion rotacao = new Quaternion();
         Vector3 direcao;
         bool tipoDeTorrePermiteGerarTiro = false;
         bool tiroEspecial = this.GerarTiroEspecial;
@@ -1333,13 +1333,13 @@ public class Torre : MonoBehaviour
             case TorreTipo.canhao:
                 tipoDeTorrePermiteGerarTiro = true;
 
-                euler = Atual.tiro.tiro0.empty.transform.rotation;
+                rotacao = Atual.tiro.tiro0.empty.transform.rotation;
 
                 break;
             case TorreTipo.arco:
                 tipoDeTorrePermiteGerarTiro = true;
 
-                euler = Atual.tiro.tiro0.empty.transform.rotation;
+                rotacao = Atual.tiro.tiro0.empty.transform.rotation;
 
                 direcao = calcularDirecao();
 
@@ -1355,7 +1355,7 @@ public class Torre : MonoBehaviour
                 estaTorre.particulasGerandoTiro.SetActive(true);
                                 
 
-                euler = Atual.tiro.tiro0.empty.transform.rotation;
+                rotacao = Atual.tiro.tiro0.empty.transform.rotation;
 
                 direcao = calcularDirecao();
 
@@ -1403,7 +1403,7 @@ public class Torre : MonoBehaviour
                     (GameObject)UnityEngine.Object.Instantiate(
                         Atual.tiro.tiro0.modelo,
                         Atual.tiro.tiro0.empty.transform.position,
-                        euler
+                        rotacao
                     );
             }
             else
@@ -1414,7 +1414,7 @@ public class Torre : MonoBehaviour
                         (GameObject)UnityEngine.Object.Instantiate(
                             Atual.tiro.tiro0.modelo,
                             Atual.tiro.tiro0.empty.transform.position,
-                            euler
+                            rotacao
                         );
                 }
 
@@ -1424,7 +1424,7 @@ public class Torre : MonoBehaviour
                         (GameObject)UnityEngine.Object.Instantiate(
                             Atual.tiro.tiro0.modelo,
                             Atual.tiro.tiro0.empty.transform.position,
-                            euler
+                            rotacao
                         );
                 }
             }
@@ -1447,13 +1447,13 @@ public class Torre : MonoBehaviour
                     if (especial == TorreEspecial.tipo1)
                     {
 
-                        euler = Atual.tiro.tiro1.empty.transform.rotation;
+                        rotacao = Atual.tiro.tiro1.empty.transform.rotation;
                         direcao = calcularDirecao(Atual.tiro.tiro1.destino, Atual.tiro.tiro1.empty);
                         tiroPrefab1 =
                             (GameObject)UnityEngine.Object.Instantiate(
                                 Atual.tiro.tiro1.modelo,
                                 Atual.tiro.tiro1.empty.transform.position,
-                                euler
+                                rotacao
                             );
                         tiroPrefab1.name = "w-tiro-" + this.gameObject.name + "-" + Time.time + "-1";
                         tiroPrefab1.GetComponent<Tiro>().empty = Atual.tiro.tiro1.empty;
@@ -1464,13 +1464,13 @@ public class Torre : MonoBehaviour
                         tiroPrefab1.GetComponent<Tiro>().ETiroEspecial = tiroEspecial;
                         tiroPrefab1.transform.parent = Atual.tiro.tiro1.empty.transform;
 
-                        euler = Atual.tiro.tiro2.empty.transform.rotation;
+                        rotacao = Atual.tiro.tiro2.empty.transform.rotation;
                         direcao = calcularDirecao(Atual.tiro.tiro2.destino, Atual.tiro.tiro1.empty);
                         tiroPrefab2 =
                             (GameObject)UnityEngine.Object.Instantiate(
                                 Atual.tiro.tiro2.modelo,
                                 Atual.tiro.tiro2.empty.transform.position,
-                                euler
+                                rotacao
                             );
                         tiroPrefab2.name = "w-tiro-" + this.gameObject.name + "-" + Time.time + "-1";
                         tiroPrefab2.GetComponent<Tiro>().empty = Atual.tiro.tiro2.empty;
