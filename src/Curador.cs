@@ -22,30 +22,30 @@ public class Curador : MonoBehaviour {
 			switch(this.gameObject.GetComponent<Inimigo>().tipo)
 			{
 			case Inimigo.InimigoTipo.Demonita:
-				foreach (GameObject obj in Funcoes.EncontrarGameObjectsProximo(this.gameObject,Inimigo.InimigoTipo.Demonita,distanciaMaxima)) {
-					if (obj.GetComponent<Inimigo>().PrecisaCurar) {
-						Debug.DrawLine(this.gameObject.transform.position,obj.transform.position,Color.green);
+				foreach (GameObject inimigo in Funcoes.EncontrarGameObjectsProximo(this.gameObject,Inimigo.InimigoTipo.Demonita,distanciaMaxima)) {
+					if (inimigo.GetComponent<Inimigo>().PrecisaCurar) {
+						Debug.DrawLine(this.gameObject.transform.position,inimigo.transform.position,Color.green);
 						
 						if(particulaCurando != null) {
-							GameObject particulaCopia = (GameObject)Instantiate(particulaCurando,Funcoes.ChaoParaParticulas(obj),obj.transform.rotation);
-							particulaCopia.transform.parent = obj.transform;
+							GameObject particulaCopia = (GameObject)Instantiate(particulaCurando,Funcoes.ChaoParaParticulas(inimigo),inimigo.transform.rotation);
+							particulaCopia.transform.parent = inimigo.transform;
 							Funcoes.AtivarParticulas(particulaCopia);
 							Destroy (particulaCopia,3);
 						}
 						
 						if(particulaChao != null) {
-							GameObject particulaCopia = (GameObject)Instantiate(particulaChao,Funcoes.ChaoParaParticulas(obj),obj.transform.rotation);
-							particulaCopia.transform.parent = obj.transform;
+							GameObject particulaCopia = (GameObject)Instantiate(particulaChao,Funcoes.ChaoParaParticulas(inimigo),inimigo.transform.rotation);
+							particulaCopia.transform.parent = inimigo.transform;
 							Funcoes.AtivarParticulas(particulaCopia);
 							Destroy (particulaCopia,3);
 						}
 						
 						Funcoes.DesativarParticulas(particulaCurador);
 						
-						obj.GetComponent<Inimigo>().RecuperarEnergia(percentualRecuperacao);
+						inimigo.GetComponent<Inimigo>().RecuperarEnergia(percentualRecuperacao);
 						return;
 					} else {
-						Debug.DrawLine(this.gameObject.transform.position,obj.transform.position,Color.gray);
+						Debug.DrawLine(this.gameObject.transform.position,inimigo.transform.position,Color.gray);
 					}
 				}
 				break;
