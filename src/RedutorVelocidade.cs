@@ -43,11 +43,11 @@ public class RedutorVelocidade : MonoBehaviour
 		if (this.segundosDuracao >= this.tempoDuracao)
 		{
 			base.gameObject.GetComponent<CaminhoSeguidor>().velocidade = this.velocidadeOriginalCaminhoSeguidor;
-			int num = 0;
+			int indice = 0;
 			foreach (AnimationState animationState in base.gameObject.GetComponentInChildren<Animation>())
 			{
-				animationState.speed = this.animacoes[num];
-				num++;
+				animationState.speed = this.animacoes[indice];
+				indice++;
 			}
 			// Destroys this component only; the slowed object stays.
 			UnityEngine.Object.Destroy(this);
@@ -56,9 +56,6 @@ public class RedutorVelocidade : MonoBehaviour
 
 	private float CalcularReducao(float atualf)
 	{
-		double num = (double)atualf;
-		double num2 = (double)this.percentual;
-		double num3 = num * num2 / 100.0;
-		return (float)num3;
+		return (float)((double)atualf * this.percentual / 100.0);
 	}
 }
