@@ -98,8 +98,8 @@ public class Invocador : MonoBehaviour {
 	}
 	
 	private void InstanciarInimigo () {
-		GameObject castInimigo = GameObject.FindGameObjectWithTag("Onda").GetComponent<Onda>().inimigo;
-		GameObject instancia = Instantiate(castInimigo, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
+		GameObject inimigoPrefab = GameObject.FindGameObjectWithTag("Onda").GetComponent<Onda>().inimigo;
+		GameObject instancia = Instantiate(inimigoPrefab, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
 		
 		contador ++;
 		instancia.name = "z-sub-inimigo-invocado-" + contador;
