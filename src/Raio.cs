@@ -17,26 +17,26 @@ public class Raio : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 position = base.transform.position;
-		Vector3 position2 = this.alvo.transform.position;
-		Vector3[] array = new Vector3[this.VERTICES];
-		float num = -0.2f;
-		float num2 = 0.2f;
-		array[0] = position;
+		Vector3 origem = base.transform.position;
+		Vector3 destino = this.alvo.transform.position;
+		Vector3[] pontos = new Vector3[this.VERTICES];
+		float tremorMinimo = -0.2f;
+		float tremorMaximo = 0.2f;
+		pontos[0] = origem;
 		for (int i = 1; i < this.VERTICES; i++)
 		{
 			// t = i/6 spreads the points evenly along the way, point 6 on the target.
-			Vector3 vector = Vector3.Lerp(position, position2, (float)i / (this.VERTICES - 1));
-			vector.x += UnityEngine.Random.Range(num, num2);
-			vector.y += UnityEngine.Random.Range(num, num2);
-			array[i] = vector;
+			Vector3 ponto = Vector3.Lerp(origem, destino, (float)i / (this.VERTICES - 1));
+			ponto.x += UnityEngine.Random.Range(tremorMinimo, tremorMaximo);
+			ponto.y += UnityEngine.Random.Range(tremorMinimo, tremorMaximo);
+			pontos[i] = ponto;
 		}
 		// The last point is pinned exactly on the target with no jitter, just as point 0 is pinned
 		// on this object.
-		array[this.VERTICES - 1] = position2;
+		pontos[this.VERTICES - 1] = destino;
 		for (int j = 0; j < this.VERTICES; j++)
 		{
-			base.GetComponent<LineRenderer>().SetPosition(j, array[j]);
+			base.GetComponent<LineRenderer>().SetPosition(j, pontos[j]);
 		}
 	}
 }
