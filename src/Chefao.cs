@@ -372,16 +372,16 @@ public class Chefao : MonoBehaviour
 			gameObject.GetComponent<AudioSource>().Play();
 			yield return new WaitForSeconds(0.5f);
 
-			GameObject tmp = (GameObject)Instantiate(inimigoPrefab, posicao.transform.position, posicao.transform.rotation);
-			tmp.name = "z-sub-inimigo-" + nascimentoIndice;
-			tmp.GetComponent<Inimigo>().tipo = inimigoTipo;
-			tmp.GetComponent<Inimigo>().invocadoPorChefao = true;
+			GameObject inimigo = (GameObject)Instantiate(inimigoPrefab, posicao.transform.position, posicao.transform.rotation);
+			inimigo.name = "z-sub-inimigo-" + nascimentoIndice;
+			inimigo.GetComponent<Inimigo>().tipo = inimigoTipo;
+			inimigo.GetComponent<Inimigo>().invocadoPorChefao = true;
 
-			tmp.GetComponent<Inimigo>().Inicializar();
-			tmp.GetComponent<CaminhoSeguidor>().caminho = inimigoCaminho;
-			tmp.GetComponent<CaminhoSeguidor>().enabled = true;
-			tmp.GetComponent<Inimigo>().AcharCaminhoMaisProximo();
-			tmp.SetActive(true);
+			inimigo.GetComponent<Inimigo>().Inicializar();
+			inimigo.GetComponent<CaminhoSeguidor>().caminho = inimigoCaminho;
+			inimigo.GetComponent<CaminhoSeguidor>().enabled = true;
+			inimigo.GetComponent<Inimigo>().AcharCaminhoMaisProximo();
+			inimigo.SetActive(true);
 		}
 		yield return null;
 	}
