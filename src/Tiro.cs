@@ -228,75 +228,75 @@ public class Tiro : MonoBehaviour {
 	
 	//retorna o dano da torre que atirou, temos que verificar sempre pois as torres estao upando
 	public int DanoDoTiro(){
-		int x=0;
+		int dano=0;
 		switch (torreTipo) {
 			case Torre.TorreTipo.arco:
 				switch (torreNivel) {
 					case 1:
-						x=10;
+						dano=10;
 						break;
 					case 2:
-						x=15;
+						dano=15;
 						break;
 					case 3:
-						x=20;
+						dano=20;
 						break;
 				}
 				break;
 			case Torre.TorreTipo.caldeirao:
 				switch (torreNivel) {
 					case 1:
-						x=20;
+						dano=20;
 						break;
 					case 2:
-						x=30;
+						dano=30;
 						break;
 					case 3:
-						x=50;
+						dano=50;
 						break;
 				}
 				break;
 			case Torre.TorreTipo.canhao:
 				switch (torreNivel) {
 					case 1:
-						x=20;
+						dano=20;
 						break;
 					case 2:
-						x=25;
+						dano=25;
 						break;
 					case 3:
-						x=30;
+						dano=30;
 						break;
 				}
 				break;
 			case Torre.TorreTipo.gelo:
 				switch (torreNivel) {
 					case 1:
-						x=5;
+						dano=5;
 						break;
 					case 2:
-						x=10;
+						dano=10;
 						break;
 					case 3:
-						x=15;
+						dano=15;
 						break;
 				}
 				break;
 			case Torre.TorreTipo.raio:
 				switch (torreNivel) {
 					case 1:
-						x=40;
+						dano=40;
 						break;
 					case 2:
-						x=50;
+						dano=50;
 						break;
 					case 3:
-						x=60;
+						dano=60;
 						break;
 				}
 				break;
 		}
-		return x;
+		return dano;
 	}
 	
 	//caso algum dos slots de instanciacao de particula esteja vazio o tiro será ocultado e rotinas de colisão com o inimigo nao irao instanciar uma particula caso isto aconteca
