@@ -233,8 +233,7 @@ public class Soldado : MonoBehaviour {
 	}	
 	
 	void OnDrawGizmos () {
-		Color l = Color.green;
-		Gizmos.color = l;
+		Gizmos.color = Color.green;
 		Gizmos.DrawCube( destino.transform.position, new Vector3(0.1f,0.1f,0.1f));
 		Gizmos.DrawLine( destino.transform.position, gameObject.transform.position );
 	}
