@@ -21,7 +21,7 @@ public class LightningBolt : MonoBehaviour
     {
         // Precomputed step so particle i sits at fraction i/zigs; with zigs 100, particle 50 is at
         // the midpoint.
-        oneOverZigs = 1f / (float)zigs;
+        oneOverZigs = 1f / zigs;
         particleEmitter.emit = false;
         particleEmitter.Emit(zigs);
         particles = particleEmitter.particles;
@@ -43,13 +43,13 @@ public class LightningBolt : MonoBehaviour
 
         for (int i = 0; i < particles.Length; i++)
         {
-            Vector3 position = Vector3.Lerp(transform.position, target.position, oneOverZigs * (float)i);
+            Vector3 position = Vector3.Lerp(transform.position, target.position, oneOverZigs * i);
             Vector3 offset = new Vector3(noise.Noise(timex + position.x, timex + position.y, timex + position.z),
                                          noise.Noise(timey + position.x, timey + position.y, timey + position.z),
                                          noise.Noise(timez + position.x, timez + position.y, timez + position.z));
             // The offset is scaled by the same fraction, so the source end stays still and the
             // jitter grows toward target, reaching about scale at the far end.
-            position += (offset * scale * ((float)i * oneOverZigs));
+            position += (offset * scale * (i * oneOverZigs));
 
             particles[i].position = position;
             particles[i].color = Color.white;
