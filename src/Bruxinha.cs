@@ -78,13 +78,13 @@ public class Bruxinha : MonoBehaviour {
 				// Clip names are compared in lower case; other clips keep their default speed.
 				switch (state.name.ToLower()) {
 					case "parado":
-						((AnimationState)state).speed = 0.3F;
+						state.speed = 0.3F;
 						break;
 					case "parado-voando":
-						((AnimationState)state).speed = 0.2F;
+						state.speed = 0.2F;
 						break;
 					case "voando":
-						((AnimationState)state).speed = 0.4F;
+						state.speed = 0.4F;
 						break;
 				}
 			}
