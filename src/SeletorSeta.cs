@@ -17,11 +17,9 @@ public class SeletorSeta : MonoBehaviour
 		{
 			Debug.Log("Anulando selecao da bruxinha");
 			GameObject.FindGameObjectWithTag("Bruxinha").GetComponent<Bruxinha>().selecao = null;
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Arvore");
-			for (int i = 0; i < array.Length; i++)
+			foreach (GameObject arvore in GameObject.FindGameObjectsWithTag("Arvore"))
 			{
-				GameObject gameObject = array[i];
-				gameObject.GetComponent<Arvore>().Reinicializar();
+				arvore.GetComponent<Arvore>().Reinicializar();
 			}
 		}
 		else
@@ -40,17 +38,13 @@ public class SeletorSeta : MonoBehaviour
 			// components.
 			if (GameObject.FindGameObjectWithTag("Bruxinha").GetComponent<Bruxinha>().selecao != base.transform.parent.gameObject)
 			{
-				GameObject[] array = GameObject.FindGameObjectsWithTag("Arvore");
-				for (int i = 0; i < array.Length; i++)
+				foreach (GameObject arvore in GameObject.FindGameObjectsWithTag("Arvore"))
 				{
-					GameObject gameObject = array[i];
-					gameObject.GetComponent<Seletor>().Desativar();
+					arvore.GetComponent<Seletor>().Desativar();
 				}
-				GameObject[] array2 = GameObject.FindGameObjectsWithTag("Torre");
-				for (int j = 0; j < array2.Length; j++)
+				foreach (GameObject torre in GameObject.FindGameObjectsWithTag("Torre"))
 				{
-					GameObject gameObject2 = array2[j];
-					gameObject2.GetComponent<Seletor>().Desativar();
+					torre.GetComponent<Seletor>().Desativar();
 				}
 			}
 			GameObject.FindGameObjectWithTag("Bruxinha").GetComponent<Bruxinha>().selecao = base.transform.parent.gameObject;
