@@ -82,38 +82,38 @@ public class Popup : MonoBehaviour
 		{
 			Time.timeScale = 0f;
 		}
-		GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), this.fundoTela);
-		GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), this.fundoTela);
+		GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), this.fundoTela);
+		GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), this.fundoTela);
 		// The window grows on every OnGUI call, which can happen several times per frame: width by
 		// 10, height by 5, keeping the 2:1 shape of 512x256. After 51 calls it is 510x255. On call
 		// 52 the width reaches 520, and the window snaps to full size.
 		this.larguraContador += this.velocidade * 2f;
 		this.alturaContador += this.velocidade;
-		Rect position = default(Rect);
+		Rect areaJanela = default(Rect);
 		if (this.larguraContador >= this.larguraJanela || this.alturaContador >= this.alturaJanela)
 		{
-			position = new Rect((float)(Screen.width / 2) - this.larguraJanela / 2f, (float)(Screen.height / 2) - this.alturaJanela / 2f, this.larguraJanela, this.alturaJanela);
+			areaJanela = new Rect((Screen.width / 2) - this.larguraJanela / 2f, (Screen.height / 2) - this.alturaJanela / 2f, this.larguraJanela, this.alturaJanela);
 			this.pronto = true;
 		}
 		else
 		{
-			position = new Rect((float)(Screen.width / 2) - this.larguraContador / 2f, (float)(Screen.height / 2) - this.alturaContador / 2f, this.larguraContador, this.alturaContador);
+			areaJanela = new Rect((Screen.width / 2) - this.larguraContador / 2f, (Screen.height / 2) - this.alturaContador / 2f, this.larguraContador, this.alturaContador);
 		}
-		GUI.Label(position, this.fundoJanela);
+		GUI.Label(areaJanela, this.fundoJanela);
 		if (!this.pronto)
 		{
 			return;
 		}
-		Rect position2 = new Rect(position.xMin + this.borda, position.yMin + this.borda, position.width - this.borda, position.height - this.borda * 1f);
+		Rect areaConteudo = new Rect(areaJanela.xMin + this.borda, areaJanela.yMin + this.borda, areaJanela.width - this.borda, areaJanela.height - this.borda * 1f);
 		// Each period becomes two line breaks, so "A.B" shows A, a blank line, then B.
-		GUI.Label(position2, this.texto.Replace(".", "\n\n"), this.guiSkin.label);
+		GUI.Label(areaConteudo, this.texto.Replace(".", "\n\n"), this.guiSkin.label);
 		if (this.imagem != null)
 		{
-			position2 = new Rect(position.xMin + 100f, position.yMin + this.borda + 100f, 256f, 256f);
-			GUI.DrawTexture(position2, this.imagem);
+			areaConteudo = new Rect(areaJanela.xMin + 100f, areaJanela.yMin + this.borda + 100f, 256f, 256f);
+			GUI.DrawTexture(areaConteudo, this.imagem);
 		}
 		// The 32x32 close button sits 64 px in from the right edge and 16 px below the top.
-		if (GUI.Button(new Rect(position.xMax - this.botaoAltura * 2f, position.yMin + this.botaoAltura / 2f, this.botaoAltura, this.botaoAltura), this.botaoFechar, this.guiSkin.button))
+		if (GUI.Button(new Rect(areaJanela.xMax - this.botaoAltura * 2f, areaJanela.yMin + this.botaoAltura / 2f, this.botaoAltura, this.botaoAltura), this.botaoFechar, this.guiSkin.button))
 		{
 			this.Fechar();
 		}
