@@ -58,11 +58,9 @@ public class Placar : MonoBehaviour
 			this.estrelas = 1;
 		}
 		GameObject.FindGameObjectWithTag("Jogo").GetComponent<Jogo>().adicionarEstrelas(GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<MundoAtual>().nome, this.estrelas);
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Torre");
-		for (int i = 0; i < array.Length; i++)
+		foreach (GameObject torre in GameObject.FindGameObjectsWithTag("Torre"))
 		{
-			GameObject gameObject = array[i];
-			gameObject.GetComponent<Torre>().torreNivelVisivel = false;
+			torre.GetComponent<Torre>().torreNivelVisivel = false;
 		}
 		this.inicializado = true;
 		this.placarFundoTerminou = false;
@@ -70,15 +68,15 @@ public class Placar : MonoBehaviour
 		GameObject.FindGameObjectWithTag("Bruxinha").GetComponent<Bruxinha>().controlavel = false;
 		// The board starts two board-widths past the right edge of the screen and is centred
 		// vertically.
-		this.placarFundoRect = new LTRect((float)Screen.width + (float)this.placarFundo.width * 2f, 0.5f * (float)Screen.height - (float)this.placarFundo.height * 0.5f, (float)this.placarFundo.width, (float)this.placarFundo.height);
-		Vector2 to = new Vector2(1f * (float)Screen.width + (float)this.placarFundo.width, this.placarFundoRect.rect.y);
+		this.placarFundoRect = new LTRect(Screen.width + this.placarFundo.width * 2f, 0.5f * Screen.height - this.placarFundo.height * 0.5f, this.placarFundo.width, this.placarFundo.height);
+		Vector2 destinoFora = new Vector2(1f * Screen.width + this.placarFundo.width, this.placarFundoRect.rect.y);
 		this.htb = new Hashtable();
 		this.htb.Add("ease", LeanTweenType.easeOutBounce);
 		this.htb.Add("delay", 1f);
 		// The first move starts after 1 s and takes 1 s. It goes to one board-width past the right
 		// edge, so the board is still off screen.
-		LeanTween.move(this.placarFundoRect, to, 1f, this.htb);
-		Vector2 to2 = new Vector2(0.5f * (float)Screen.width - (float)this.placarFundo.width * 0.5f, 0.5f * (float)Screen.height - (float)this.placarFundo.height * 0.5f);
+		LeanTween.move(this.placarFundoRect, destinoFora, 1f, this.htb);
+		Vector2 destinoCentro = new Vector2(0.5f * Screen.width - this.placarFundo.width * 0.5f, 0.5f * Screen.height - this.placarFundo.height * 0.5f);
 		this.htb = new Hashtable();
 		this.htb.Add("ease", LeanTweenType.easeOutBounce);
 		this.htb.Add("onCompleteTarget", base.gameObject);
@@ -88,7 +86,7 @@ public class Placar : MonoBehaviour
 		// drive the same LTRect, and their delays keep them apart: the first runs from 1 to 2 s,
 		// the second from 5 to 6 s. On completion LeanTween calls somPlacarFundo on this object by
 		// name.
-		LeanTween.move(this.placarFundoRect, to2, 1f, this.htb);
+		LeanTween.move(this.placarFundoRect, destinoCentro, 1f, this.htb);
 	}
 
 	private void Update()
@@ -113,8 +111,8 @@ public class Placar : MonoBehaviour
 			{
 				// Stars sit 264, 328 and 392 px right of the board's left edge, with their bottom
 				// edge 10 px above the board's bottom.
-				this.estrelaRect = new LTRect((float)i * this.estrelaSize + this.placarFundoRect.rect.x + 200f, this.placarFundoRect.rect.y + this.placarFundoRect.rect.height - (10f + this.estrelaSize), this.estrelaSize, this.estrelaSize);
-				Texture2D image;
+				this.estrelaRect = new LTRect(i * this.estrelaSize + this.placarFundoRect.rect.x + 200f, this.placarFundoRect.rect.y + this.placarFundoRect.rect.height - (10f + this.estrelaSize), this.estrelaSize, this.estrelaSize);
+				Texture2D textura;
 				// Star 1 is always lit, and star i is lit when estrelas is at least i. For
 				// example, two stars draw lit, lit, dark.
 				if (i != 1)
@@ -123,31 +121,31 @@ public class Placar : MonoBehaviour
 					{
 						if (i != 3)
 						{
-							image = this.estrelaDesabilitada;
+							textura = this.estrelaDesabilitada;
 						}
 						else if (this.estrelas >= 3)
 						{
-							image = this.estrelaHabilitada;
+							textura = this.estrelaHabilitada;
 						}
 						else
 						{
-							image = this.estrelaDesabilitada;
+							textura = this.estrelaDesabilitada;
 						}
 					}
 					else if (this.estrelas >= 2)
 					{
-						image = this.estrelaHabilitada;
+						textura = this.estrelaHabilitada;
 					}
 					else
 					{
-						image = this.estrelaDesabilitada;
+						textura = this.estrelaDesabilitada;
 					}
 				}
 				else
 				{
-					image = this.estrelaHabilitada;
+					textura = this.estrelaHabilitada;
 				}
-				GUI.DrawTexture(this.estrelaRect.rect, image);
+				GUI.DrawTexture(this.estrelaRect.rect, textura);
 				this.guiSkin.label.fontSize = 24;
 				// voltarParaMapa sets terminou before its first yield, so StartCoroutine runs that
 				// line at once. The remaining loop iterations and later OnGUI calls then see true,
