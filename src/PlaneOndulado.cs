@@ -21,19 +21,19 @@ public class PlaneOndulado : MonoBehaviour
 		{
 			this.baseHeight = mesh.vertices;
 		}
-		Vector3[] array = new Vector3[this.baseHeight.Length];
-		for (int i = 0; i < array.Length; i++)
+		Vector3[] vertices = new Vector3[this.baseHeight.Length];
+		for (int i = 0; i < vertices.Length; i++)
 		{
-			Vector3 vector = this.baseHeight[i];
+			Vector3 vertice = this.baseHeight[i];
 			// The phase comes from x+y+z, so the sine differs across the surface. With scale 0.1
 			// the wave moves each vertex up or down by at most 0.1.
-			vector.y += Mathf.Sin(Time.time * this.speed + this.baseHeight[i].x + this.baseHeight[i].y + this.baseHeight[i].z) * this.scale;
+			vertice.y += Mathf.Sin(Time.time * this.speed + this.baseHeight[i].x + this.baseHeight[i].y + this.baseHeight[i].z) * this.scale;
 			// Perlin noise gives roughly 0 to 1, so it lifts vertices by up to noiseStrength (1).
 			// The slow sin(Time.time * 0.1) term drifts the sample point over time.
-			vector.y += Mathf.PerlinNoise(this.baseHeight[i].x + this.noiseWalk, this.baseHeight[i].y + Mathf.Sin(Time.time * 0.1f)) * this.noiseStrength;
-			array[i] = vector;
+			vertice.y += Mathf.PerlinNoise(this.baseHeight[i].x + this.noiseWalk, this.baseHeight[i].y + Mathf.Sin(Time.time * 0.1f)) * this.noiseStrength;
+			vertices[i] = vertice;
 		}
-		mesh.vertices = array;
+		mesh.vertices = vertices;
 		mesh.RecalculateNormals();
 	}
 }
