@@ -35,7 +35,7 @@ public class TorreNascendo : MonoBehaviour {
 			case Torre.TorreTipo.raio: altura = 0.9f; break;
 		}
 
-		if (tipo == 0) {
+		if (tipo == Torre.TorreTipo._invalido) {
 						tipo = gameObject.GetComponent<Torre> ().tipo;
 						gameObject.GetComponent<Torre> ().nasceu = false;
 
