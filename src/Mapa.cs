@@ -154,14 +154,14 @@ public class Mapa : MonoBehaviour
         float xGuia = Screen.width / 2;
         // Two 80-pixel buttons are centred as a pair: guide spans from 80 left of centre to the
         // centre, and shop from the centre to 80 right.
-        xGuia = xGuia - 80;
-        if (GUI.Button(new Rect(xGuia, Screen.height - BOTAO_MAPA, 80, 80), botaoGuide, guiSkin.button))
+        xGuia = xGuia - BOTAO_MAPA;
+        if (GUI.Button(new Rect(xGuia, Screen.height - BOTAO_MAPA, BOTAO_MAPA, BOTAO_MAPA), botaoGuide, guiSkin.button))
         {
             StartCoroutine(tocarEfeitoCarregarLevel(EfeitoSonoro.EfeitoSonoroTipo.botaoOk, "guia"));
         }
         //Botão shop de acesso a loja
-        xGuia = xGuia + 80;
-        if (GUI.Button(new Rect(xGuia, Screen.height - BOTAO_MAPA, 80, 80), botaoShop, guiSkin.button))
+        xGuia = xGuia + BOTAO_MAPA;
+        if (GUI.Button(new Rect(xGuia, Screen.height - BOTAO_MAPA, BOTAO_MAPA, BOTAO_MAPA), botaoShop, guiSkin.button))
         {
             // Loja lives on the Jogo object; turning it on here makes it draw in the loja scene
             // and mark the shop as the current screen.
