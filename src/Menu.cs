@@ -61,7 +61,7 @@ public class Menu : MonoBehaviour
         //Botão Fechar
         if (Application.platform == RuntimePlatform.Android)
         {
-            x = Screen.width - 64;
+            x = Screen.width - Constantes.BotaoMundoDimensao;
             y = 0;
             rect = new Rect(x, y, Constantes.BotaoMundoDimensao, Constantes.BotaoMundoDimensao);
             if (GUI.Button(rect, menuFechar, guiSkin.button))
