@@ -83,7 +83,6 @@ public class Hud : MonoBehaviour
 		GUI.Label(new Rect(160, 10, 100, 100), pocoes.ToString(), guiSkin.GetStyle("Label"));
 		GUI.Label(new Rect(270, 10, 100, 100), saldo.ToString(), guiSkin.GetStyle("Label"));
 
-		// Passo 5.1.2.1.
 		// Botão do Especial do Meteoro
 		if (GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<AtaqueEspecial>().podeUsarEspecial(AtaqueEspecial.AtaqueEspecialTipo.Meteoro) == true)
 		{
@@ -113,7 +112,6 @@ public class Hud : MonoBehaviour
 		GUI.Label(new Rect(Screen.width - (Constantes.IconeLargura * 2) + Constantes.IconeLargura / 2, Screen.height - (Constantes.IconeDimensao), Constantes.IconeLargura, Constantes.IconeDimensao), GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<AtaqueEspecial>().CustoEspecial1.ToString(), guiSkin.GetStyle("Label"));
 		// ---
 
-		// Passo 5.1.2.2.
 		// Botão do Especial da Tempestade de Gelo
 		if (GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<AtaqueEspecial>().podeUsarEspecial(AtaqueEspecial.AtaqueEspecialTipo.TempestadeGelo) == true)
 		{
