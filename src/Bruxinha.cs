@@ -9,7 +9,6 @@
  */
 using UnityEngine;
 using System;
-using System.Collections.Generic;
 using Random = UnityEngine.Random;
 
 public class Bruxinha : MonoBehaviour {
@@ -52,7 +51,6 @@ public class Bruxinha : MonoBehaviour {
 	private RaycastHit hit;
 	private Ray ray;
 	
-	static Dictionary<string, int> ao;
 	/// <summary>
 	/// Units per second before upgrades; with item 16 bought the speed is 3, and with only item 15
 	/// it is 2.5.

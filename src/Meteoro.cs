@@ -5,13 +5,10 @@
  * 1.5 units. The object is destroyed three seconds later, so the sound and particles have time to
  * play.
  */
-using System.Collections.Generic;
 using UnityEngine;
 
 public class Meteoro : MonoBehaviour
 {
-	private static Dictionary<string, int> ap; 
-
     public AudioClip somImpacto;
     public GameObject particulaImpacto;
     public int dano = 25;
