@@ -322,7 +322,7 @@ public class Bruxinha : MonoBehaviour {
 		}
 	}
 	
-	public bool SobreASelecaoEHover {
+	public bool SelecaoEHover {
 		get {
 			if (selecao == null) return false;
 			return selecao.Equals(hover);

@@ -147,7 +147,7 @@ public class ContextMenu : MonoBehaviour
 
 	public bool PodeMostrarMenu()
 	{
-		return (GameObject.FindGameObjectWithTag("Bruxinha").GetComponent<Bruxinha>().SobreASelecao && GameObject.FindGameObjectWithTag("Bruxinha").GetComponent<Bruxinha>().SobreASelecaoEHover);
+		return (GameObject.FindGameObjectWithTag("Bruxinha").GetComponent<Bruxinha>().SobreASelecao && GameObject.FindGameObjectWithTag("Bruxinha").GetComponent<Bruxinha>().SelecaoEHover);
 	}
 
 	public selecaoTipo tipoSelecao()
