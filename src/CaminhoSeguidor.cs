@@ -17,7 +17,7 @@ public class CaminhoSeguidor : MonoBehaviour {
 	
 	public bool olharCamera = false;
 	public bool reverso = false;
-	private bool reverso2 = false;
+	private bool reversoAnterior = false;
 	public bool pausado = false;
 	public float fatorLateral = 0;
 	
@@ -54,7 +54,7 @@ public class CaminhoSeguidor : MonoBehaviour {
 			return;
 		}
 		
-		if (reverso != reverso2) {
+		if (reverso != reversoAnterior) {
 			if (reverso) {
 				alvo = EncontrarAnterior;
 				if (alvo == null) {
@@ -64,7 +64,7 @@ public class CaminhoSeguidor : MonoBehaviour {
 			} else {
 				alvo = EncontrarProximo;
 			}
-			reverso2 = reverso;
+			reversoAnterior = reverso;
 		}
 		
 		if (alvo == null) {
@@ -156,7 +156,7 @@ public class CaminhoSeguidor : MonoBehaviour {
 		get
 		{
 			GameObject anterior = null;
-			GameObject anterior2 = null;
+			GameObject anteriorDoAnterior = null;
 			
 			// encontra no anterior do p/ lab
 			foreach (CaminhoNo no in caminho.GetComponent<Caminho>().nos) {
@@ -169,10 +169,10 @@ public class CaminhoSeguidor : MonoBehaviour {
 				// encontra no anterior do p/ lab
 				foreach (CaminhoNo no in caminho.GetComponent<Caminho>().nos) {
 					if (no.proximo != null && no.proximo.gameObject == anterior) {
-						anterior2 = no.gameObject;
+						anteriorDoAnterior = no.gameObject;
 					}
 				}
-				return anterior2;
+				return anteriorDoAnterior;
 			}
 			
 			return null;
