@@ -289,15 +289,15 @@ public class OndaGestor : MonoBehaviour
 			StartCoroutine( instanciarIndicador( ondaAtual.GetComponent<Onda>().caminhoOpcional2 ) );
 	}
 	
-	IEnumerator instanciarIndicador( GameObject ori )
+	IEnumerator instanciarIndicador( GameObject caminho )
 	{
 		for( int i=0; i <= 2; i++ )
 		{
-			GameObject tmp = (GameObject)Instantiate( GameObject.FindGameObjectWithTag( "MundoAtual" ).GetComponent<OndaGestor>().indicadorCaminho, ori.GetComponent<Caminho>().primeiro.transform.position, ori.GetComponent<Caminho>().primeiro.transform.rotation );
-			tmp.name = ondaAtual.name + "-indicador";
-			tmp.GetComponent<CaminhoSeguidor>().caminho = ori;
-			tmp.GetComponent<CaminhoSeguidor>().enabled = true;
-			tmp.GetComponent<CaminhoSeguidor>().destruirNoFinal = true;
+			GameObject indicador = (GameObject)Instantiate( GameObject.FindGameObjectWithTag( "MundoAtual" ).GetComponent<OndaGestor>().indicadorCaminho, caminho.GetComponent<Caminho>().primeiro.transform.position, caminho.GetComponent<Caminho>().primeiro.transform.rotation );
+			indicador.name = ondaAtual.name + "-indicador";
+			indicador.GetComponent<CaminhoSeguidor>().caminho = caminho;
+			indicador.GetComponent<CaminhoSeguidor>().enabled = true;
+			indicador.GetComponent<CaminhoSeguidor>().destruirNoFinal = true;
 			yield return new WaitForSeconds( 2 ); 
 		}
 	}
@@ -409,7 +409,7 @@ public class OndaGestor : MonoBehaviour
 	{
 		// Marcar a fase como jogada
 		string nomeMapaAtual = GameObject.FindGameObjectWithTag( "Jogo" ).GetComponent<Jogo>().mundoAtual.nome.ToLower();
-		int indice = int.Parse( nomeMapaAtual.Replace( "mundo", string.Empty) );
+		int indiceMundo = int.Parse( nomeMapaAtual.Replace( "mundo", string.Empty) );
 		GameObject.FindGameObjectWithTag( "Jogo" ).GetComponent<MundoGestor>().EncontrarMundo( nomeMapaAtual ).Jogado = true;
 		
 		// Colocar o jogo em modo normal (GUI viva e timer funcionando)
@@ -417,10 +417,10 @@ public class OndaGestor : MonoBehaviour
 		Time.timeScale = 1f;
 		
 		// Liberar o proximo mundo
-		if( indice + 1 < GameObject.FindGameObjectWithTag( "Jogo" ).GetComponent<MundoGestor>().mundos.Length )
+		if( indiceMundo + 1 < GameObject.FindGameObjectWithTag( "Jogo" ).GetComponent<MundoGestor>().mundos.Length )
 		{
-			indice++;
-			string nomeMapaProximo = "mundo" + indice;
+			indiceMundo++;
+			string nomeMapaProximo = "mundo" + indiceMundo;
 			GameObject.FindGameObjectWithTag( "Jogo" ).GetComponent<MundoGestor>().EncontrarMundo( nomeMapaProximo ).liberado = true;
 		}
 		
