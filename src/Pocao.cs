@@ -21,10 +21,10 @@ public class Pocao : MonoBehaviour
 	private Temporizador temporizador = new Temporizador();
 	private void Update()
 	{
-		Vector3 position = GameObject.FindGameObjectWithTag("Bruxinha").transform.position;
+		Vector3 posicaoBruxinha = GameObject.FindGameObjectWithTag("Bruxinha").transform.position;
 		if (!this.atraivel)
 		{
-			if (Vector3.Distance(position, base.transform.position) <= 2f)
+			if (Vector3.Distance(posicaoBruxinha, base.transform.position) <= 2f)
 			{
 				this.atraivel = true;
 			}
@@ -33,7 +33,7 @@ public class Pocao : MonoBehaviour
 		{
 			// Each frame covers the fraction deltaTime * smooth of the remaining gap, about 1/60
 			// at 60 fps, so the potion slows as it nears the witch.
-			base.transform.position = Vector3.Lerp(base.transform.position, position, Time.deltaTime * this.smooth);
+			base.transform.position = Vector3.Lerp(base.transform.position, posicaoBruxinha, Time.deltaTime * this.smooth);
 		}
 		this.temporizador.Atualizar();
 		// 15 / 2 is integer division, so blinking starts when the remaining time drops below 7.
