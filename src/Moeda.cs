@@ -25,10 +25,10 @@ public class Moeda : MonoBehaviour
 
     private void Awake()
     {
-        // Zero means unset, so the coin falls back to 5, the same as ValorPadrao.
+        // Zero means unset, so the coin falls back to ValorPadrao.
         if (valor == 0)
         {
-            valor = 5;
+            valor = ValorPadrao;
         }
         Vector3 rotacao = new Vector3(0, Random.Range(2f, 4f), 0);
 
