@@ -415,7 +415,7 @@ public class Funcoes
         }
         else
         {
-            resultado = valor + (valor * ((double)percentual / 100.0) * modificador);
+            resultado = valor + (valor * (percentual / 100.0) * modificador);
 
         }
         return (int)resultado;
@@ -435,7 +435,7 @@ public class Funcoes
         }
         else
         {
-            resultado = valor + (valor * ((double)percentual / 100.0) * modificador);
+            resultado = valor + (valor * (percentual / 100.0) * modificador);
 
         }
         return (float)resultado;
@@ -457,7 +457,7 @@ public class Funcoes
         {
             return false;
         }
-        return (bool)GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<Popup>().Ativo;
+        return GameObject.FindGameObjectWithTag("MundoAtual").GetComponent<Popup>().Ativo;
     }
 
 
