@@ -28,7 +28,7 @@ public class Utility : MonoBehaviour {
 						// without a null test. A summoner is added at most once, only when
 						// habilidade differs from its default, and only for the types in the
 						// switch.
-						if ((other.gameObject.GetComponent<Inimigo>().habilidade != default(Inimigo.InimigoHabilidadeTipo)) && (other.gameObject.GetComponent<Invocador>() == null)) {
+						if ((other.gameObject.GetComponent<Inimigo>().habilidade != Inimigo.InimigoHabilidadeTipo.Nenhum) && (other.gameObject.GetComponent<Invocador>() == null)) {
 							switch (other.gameObject.GetComponent<Inimigo>().tipo) {
 								case Inimigo.InimigoTipo.Arpixa:
 									// Arpixa summons three Morcego, with tempoEspera and
@@ -48,7 +48,7 @@ public class Utility : MonoBehaviour {
 							}
 						}
 						
-						if ((other.gameObject.GetComponent<Inimigo>().curador != default(Inimigo.InimigoCuradorTipo)) && (other.gameObject.GetComponent<Curador>() == null)) {
+						if ((other.gameObject.GetComponent<Inimigo>().curador != Inimigo.InimigoCuradorTipo.Nenhum) && (other.gameObject.GetComponent<Curador>() == null)) {
 							switch (other.gameObject.GetComponent<Inimigo>().tipo) {
 								// Demonita becomes a healer with tempoEntreCura 10,
 								// percentualRecuperacao 25 and distanciaMaxima 5, and shows the
@@ -79,7 +79,7 @@ public class Utility : MonoBehaviour {
 					if (other.gameObject.CompareTag("Inimigo")) {
 						// Only the summoner is removed here, so the Curador and Teleportador
 						// components added at the start perimeter stay on the enemy.
-						if ((other.gameObject.GetComponent<Inimigo>().habilidade != default(Inimigo.InimigoHabilidadeTipo)) && (other.gameObject.GetComponent<Invocador>() != null)) {
+						if ((other.gameObject.GetComponent<Inimigo>().habilidade != Inimigo.InimigoHabilidadeTipo.Nenhum) && (other.gameObject.GetComponent<Invocador>() != null)) {
 							Destroy(other.gameObject.GetComponent<Invocador>());
 						}
 					}
