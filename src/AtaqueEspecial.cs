@@ -98,12 +98,12 @@ public class AtaqueEspecial : MonoBehaviour {
 		foreach(GameObject i in inimigos) {
 			// The meteor spawns at height 10, directly above the target's current x and z.
 			Vector3 vm = i.transform.position; vm.y = 10;
-			GameObject novoMeteoro = (GameObject)Instantiate(meteoro, vm, new Quaternion());
+			Instantiate(meteoro, vm, new Quaternion());
 		}
 		GameObject[] chefoes = GameObject.FindGameObjectsWithTag("Chefao");
 		foreach(GameObject i in chefoes) {
 			Vector3 vm = i.transform.position; vm.y = 10;
-			GameObject novoMeteoro = (GameObject)Instantiate(meteoro, vm, new Quaternion());
+			Instantiate(meteoro, vm, new Quaternion());
 		}
 	}
 	
